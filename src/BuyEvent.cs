@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class BuyEvent {
+
+	int currentLevel;
+	string product = "no_product";
+	string scene = "no_scene";
+	string reason = "no_reason";
+
+	public BuyEvent (){
+	}
+
+	public void SetReason(string r){
+		reason = r;
+	}
+
+	public void SetLevel(int l){
+		currentLevel = l;
+	}
+		
+	public void SetScene(string scene){
+		this.scene = scene;
+	}
+
+	public void SetProduct(string product){
+		this.product = product;
+	}
+
+	/// <summary>
+	/// Any setter left uncalled is sent with its placeholder text, or level 0.
+	/// </summary>
+	public void SendEvent(){
+		FlurryUse.instance.LogEvent ("Compras",new Dictionary<string,string>() {
+			{"Producto",
+				product
+			},{"Reason",
+				reason
+			},{"Scene",
+				scene
+			},{"Current_Level",
+				currentLevel.ToString()
+			}
+		});
+	}
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.Purchasing.Security;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class InAppController : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}
