@@ -109,8 +109,13 @@ public class ChestRewardController : MonoBehaviour
 
         currStars = storyProgress - (starsCounter);
 
-        // If every item is already earned, currItem equals items.Length and this index falls
-        // outside the array.
+        // If every item is already earned, currItem equals items.Length: the last item is shown
+        // with a full bar, and no star is left to fill it again.
+        if (currItem == items.Length)
+        {
+            currItem--;
+            currStars = items[currItem].starsReq;
+        }
         if (currStars < items[currItem].starsReq)
         {
             starsText.text = currStars + "/" + items[currItem].starsReq;

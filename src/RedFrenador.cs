@@ -41,16 +41,16 @@ public class RedFrenador : MonoBehaviour {
             switch (netPosition)
             {
                 case NET_POS.BACK:
-                    // Vector3 is a struct, so Set acts on a returned copy and the ball's velocity
-                    // stays unchanged.
-                    col.GetComponent<Rigidbody>().velocity.Set(v.x, v.y, GetComponentInParent<Rigidbody>().velocity.z);
+                    // Vector3 is a struct and velocity returns a copy, so the new value is assigned
+                    // back to the ball's Rigidbody.
+                    col.GetComponent<Rigidbody>().velocity = new Vector3(v.x, v.y, GetComponentInParent<Rigidbody>().velocity.z);
                 break;
                 case NET_POS.LEFT:
                 case NET_POS.RIGHT:
-                    col.GetComponent<Rigidbody>().velocity.Set(GetComponentInParent<Rigidbody>().velocity.x, v.y, v.z / 2);
+                    col.GetComponent<Rigidbody>().velocity = new Vector3(GetComponentInParent<Rigidbody>().velocity.x, v.y, v.z / 2);
                     break;
                 case NET_POS.TOP:
-                    col.GetComponent<Rigidbody>().velocity.Set(v.x, GetComponentInParent<Rigidbody>().velocity.y, v.z);
+                    col.GetComponent<Rigidbody>().velocity = new Vector3(v.x, GetComponentInParent<Rigidbody>().velocity.y, v.z);
                     break;
             }
 
