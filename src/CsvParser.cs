@@ -21,8 +21,8 @@ public class CsvRow : IEnumerable<string>
         bool separateFlag = false;
         foreach (string item in items)
         {
-            itemString += item;
             if (separateFlag) { itemString += defaultSeparator[0]; }
+            itemString += item;
             // A single quoted piece opens and closes here, e.g. "\"x\",y" gives fields x and y.
             if (!separateFlag && item.StartsWith("\"")) 
             {
@@ -54,8 +54,8 @@ public class CsvRow : IEnumerable<string>
         bool separateFlag = false;
         foreach (string item in items)
         {
-            itemString += item;
             if (separateFlag) { itemString += separator; }
+            itemString += item;
             if (!separateFlag && item.StartsWith("\"")) 
             {
                 separateFlag = true;
