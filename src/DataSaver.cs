@@ -558,10 +558,6 @@ public class DataSaver : MonoBehaviour
         {
             _cloudSave.passedLevelsStars = new List<List<int>>();
         }
-        else
-        {
-            _cloudSave.passedLevelsStars.Clear();
-        }
         while (_cloudSave.passedLevelsStars.Count <= world)
         {
             _cloudSave.passedLevelsStars.Add(new List<int>());
