@@ -92,7 +92,12 @@ namespace UnityEngine
 		static string Args(object[] args) { return args == null ? "" : string.Join(", ", args.Select(a => a == null ? "null" : a is AndroidJavaObject j ? j.className : a.ToString())); }
 		T Result<T>(string what) { return typeof(T) == typeof(AndroidJavaObject) || typeof(T) == typeof(AndroidJavaClass) ? (T)(object)(typeof(T) == typeof(AndroidJavaClass) ? new AndroidJavaClass(className + "." + what, false) : new AndroidJavaObject(className + "." + what, false, null)) : default(T); }
 		string Record(string method, object[] args) { Calls.Add(className + "." + method + "(" + Args(args) + ")"); return method; }
-		public void Call(string methodName, params object[] args) { Record(methodName, args); }
+		public void Call(string methodName, params object[] args)
+		{
+			Record(methodName, args);
+			// Another activity (the share sheet) takes the app to the background; the user then comes back.
+			if (methodName == "startActivity") { Engine.ApplicationPause(true); Engine.ApplicationPause(false); }
+		}
 		public T Call<T>(string methodName, params object[] args) { return Result<T>(Record(methodName, args)); }
 		public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(Record(methodName, args)); }
