@@ -8,13 +8,9 @@ public static class GdprScene
 	{
 		var gdpr = Kit.Obj("GDPR").AddComponent<GDPR>();
 		var canvas = Kit.Obj("Canvas");
-		// No DataSaver exists yet here (AutoLocalizingText needs it), so the page is put in the
-		// device language from the same table.
-		Localization.Initialize();
-		string language = Application.systemLanguage.ToString();
-		Kit.Label("GdprText", canvas, Localization.GetString(language, "GDPR.Text"));
+		Kit.Label("GdprText", canvas, "We use your data to save your progress and to show ads. Read our privacy policy.");
 		var accept = Kit.Button("AcceptButton", canvas, gdpr.OnAcceptButton);
-		Kit.Label("Label", accept.gameObject, Localization.GetString(language, "GDPR.Accept"));
+		Kit.Label("Label", accept.gameObject, "Accept");
 		Kit.Button("LinkButton", canvas, gdpr.OnLinkButton);
 	}
 }
