@@ -98,6 +98,8 @@ public static class Host
 			: Engine.AllObjects.Where(o => o.name == name && o.activeInHierarchy);
 		var result = new StringBuilder();
 		result.AppendLine("[scene " + SceneManager.GetActiveScene().name + "]");
+		if (name == null && UnityEngine.Audio.AudioMixerSnapshot.Active != null)
+			result.AppendLine("[audio " + UnityEngine.Audio.AudioMixerSnapshot.Active.name + "]");
 		foreach (GameObject root in roots.ToList())
 			Describe(root.transform, result);
 		return result.ToString();
