@@ -386,6 +386,7 @@ public class DataSaver : MonoBehaviour
                 maxDistGoal = save.MaxDistGoal;
                 superShotsDone = save.superShotsDone;
                 energy = new EnergyManager((int)hearts, (int)maxHearts);
+                SaveData();
                 File.Delete(Application.persistentDataPath + "/systemFileG.octo");
                 Debug.Log("Old save cargado y borrado");
                 return true;
