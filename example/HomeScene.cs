@@ -417,14 +417,11 @@ public static class HomeScene
 				silverReward = 100 + 10 * n,
 				goldReward = 200 + 20 * n,
 			};
-			// Targets kept on the level: tournaments use them, and the tutorial sends levels 1 and 2 before
-			// SetupLevels works theirs out.
-			if (data.selectedGameMode == LevelSystem.GameMode.tournament || n <= 2)
-			{
-				data.star1Req = n <= 2 ? 100 : 500;
-				data.star2Req = n <= 2 ? 200 : 750;
-				data.star3Req = n <= 2 ? 300 : 1000;
-			}
+			// Targets kept on the level (SetupLevels works most of them out again): tournaments use them, the
+			// tutorial sends levels 1 and 2 and the old-save conversion reads them before SetupLevels runs.
+			data.star1Req = data.maxShots * 20 * (n % 12 == 0 ? 5 : 1);
+			data.star2Req = data.maxShots * 40 * (n % 12 == 0 ? 5 : 1);
+			data.star3Req = data.maxShots * 60 * (n % 12 == 0 ? 5 : 1);
 			levels.levelData[n] = data;
 			settings.levelingDifficulty[n] = Math.Min(n / 40, 2);
 			if (n == 0)
