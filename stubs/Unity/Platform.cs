@@ -23,7 +23,7 @@ namespace UnityEngine.SocialPlatforms
 		void Authenticate(ILocalUser user, Action<bool> callback);
 	}
 
-	/// <summary>The platform Social uses until another is made active: signing in always succeeds, as user "Lerpz".</summary>
+	/// <summary>The platform Social uses until another is made active: signing in always succeeds, as a local user "Player".</summary>
 	public class Local : ISocialPlatform
 	{
 		class User : ILocalUser
@@ -32,7 +32,7 @@ namespace UnityEngine.SocialPlatforms
 			public string id { get; private set; } = "";
 			public Texture2D image { get { return null; } }
 			public bool authenticated { get; private set; }
-			public void Authenticate(Action<bool> callback) { authenticated = true; userName = "Lerpz"; id = "42"; callback?.Invoke(true); }
+			public void Authenticate(Action<bool> callback) { authenticated = true; userName = "Player"; id = "1"; callback?.Invoke(true); }
 		}
 		readonly User user = new User();
 		public ILocalUser localUser { get { return user; } }
