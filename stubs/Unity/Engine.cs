@@ -25,13 +25,10 @@ namespace UnityEngine
 
 		/// <summary>When true, an exception thrown by a script message or coroutine is rethrown instead of logged.</summary>
 		public static bool ThrowScriptExceptions { get; set; }
-		/// <summary>Raised for every line Debug.Log/LogWarning/LogError writes (which also goes to Console.Out).</summary>
-		public static event Action<string> LogWritten;
-		internal static void Write(string line) { Console.Out.WriteLine(line); LogWritten?.Invoke(line); }
+		internal static void Write(string line) { Console.Out.WriteLine(line); }
 
 		/// <summary>Adds a scene to the build list (its build index is the registration order).</summary>
 		public static void RegisterScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
-		public static void ClearScenes() { scenes.Clear(); }
 		/// <summary>Every live GameObject, inactive ones included, in creation order.</summary>
 		public static IEnumerable<GameObject> AllObjects { get { return LiveObjects(); } }
 		/// <summary>The first live GameObject with that name, inactive ones included.</summary>
@@ -96,23 +93,6 @@ namespace UnityEngine
 			AndroidJavaObject.Calls.Clear();
 		}
 
-		/// <summary>
-		/// Makes a built hierarchy a prefab asset: outside every scene (not found, not in AllObjects, never destroyed by a
-		/// load, no messages). Instantiate makes live copies of it (active as the prefab's root is).
-		/// </summary>
-		public static GameObject MakePrefab(GameObject root)
-		{
-			var all = new List<GameObject>();
-			Collect(root, all);
-			foreach (GameObject go in all)
-			{
-				go.asset = true;
-				objects.Remove(go);
-				foreach (Component c in go.components) if (c is MonoBehaviour mb) { behaviours.Remove(mb); startQueue.Remove(mb); StopCoroutines(mb, null); }
-			}
-			return root;
-		}
-
 		/// <summary>Sends OnApplicationPause(paused) to every active script, as the player does when the app goes to the background and back.</summary>
 		public static void ApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); }
 		internal static void SendToAll(string message, object arg)
@@ -158,7 +138,7 @@ namespace UnityEngine
 
 		internal static void UpdateState(MonoBehaviour mb)
 		{
-			if (building || mb.destroyed || mb.go == null || mb.go.asset) return;
+			if (building || mb.destroyed || mb.go == null) return;
 			bool active = mb.go.activeInHierarchy;
 			if (active && !mb.awoken)
 			{
@@ -179,7 +159,7 @@ namespace UnityEngine
 				mb.enabledState = false;
 				Send(mb, "OnDisable", null);
 			}
-			if (!mb.go.activeInHierarchy) StopCoroutines(mb, null);
+			if (!mb.go.activeInHierarchy) StopCoroutines(mb);
 		}
 
 		static void RunStarts()
@@ -193,7 +173,7 @@ namespace UnityEngine
 					mb.startQueued = false;
 					if (mb.destroyed || mb.started || !mb.enabledState || Dying(mb)) continue;
 					mb.started = true;
-					if (Invoke(mb, "Start", null, out object r) && r is IEnumerator e) StartCoroutine(mb, e, "Start");
+					if (Invoke(mb, "Start", null, out object r) && r is IEnumerator e) StartCoroutine(mb, e);
 				}
 			}
 		}
@@ -231,7 +211,7 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (owner.destroyed || owner.go == null) return null;
@@ -240,16 +220,16 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { owner = owner, routine = routine, methodName = name };
+			var co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
-			foreach (Coroutine co in coroutines) if (co.owner == (object)owner && (which == null || which(co))) co.done = true;
+			foreach (Coroutine co in coroutines) if (co.owner == (object)owner) co.done = true;
 		}
 
 		static void Advance(Coroutine co)
@@ -325,7 +305,6 @@ namespace UnityEngine
 			{
 				foreach (GameObject go in Roots()) if (!go.kept) DestroyNow(go, true);
 				activeScene = index;
-				Time.timeSinceLevelLoad = 0;
 				building = true;
 				try { scenes[index].Value?.Invoke(); }
 				finally { building = false; }
@@ -353,7 +332,7 @@ namespace UnityEngine
 				}
 				if (go.destroyed) return;
 				go.transform.parentTransform?.children.Remove(go.transform);
-				foreach (GameObject g in all) { g.destroyed = true; foreach (Component c in g.components) { c.destroyed = true; if (c is MonoBehaviour mb) StopCoroutines(mb, null); } }
+				foreach (GameObject g in all) { g.destroyed = true; foreach (Component c in g.components) { c.destroyed = true; if (c is MonoBehaviour mb) StopCoroutines(mb); } }
 			}
 			else if (obj is Component comp)
 			{
@@ -362,7 +341,7 @@ namespace UnityEngine
 				{
 					if (messages && mb.enabledState) { mb.enabledState = false; Send(mb, "OnDisable", null); }
 					if (messages && mb.awoken && !mb.destroyed) Send(mb, "OnDestroy", null);
-					StopCoroutines(mb, null);
+					StopCoroutines(mb);
 				}
 				comp.go?.components.Remove(comp);
 				comp.destroyed = true;

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -11,24 +10,8 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken, enabledState, started, startQueued;
 
 		/// <summary>Runs the routine to its first yield at once; the rest runs once a frame after Update.</summary>
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			for (Type t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-			{
-				MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (m != null && typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-					return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
-			}
-			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-			return null;
-		}
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -36,8 +19,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, endOfFrame;
 		internal int frame;
@@ -53,7 +34,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -94,19 +74,11 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		Action<AsyncOperation> onCompleted;
-		internal Func<bool> doneWhen;
 		bool done;
-		public bool isDone { get { if (!done && doneWhen != null && doneWhen()) Finish(); return done; } }
+		public bool isDone { get { return done; } }
 		public float progress { get; internal set; }
 		/// <summary>A scene load held with false waits at progress 0.9 until this is set true.</summary>
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed
-		{
-			add { if (isDone) value(this); else onCompleted += value; }
-			remove { onCompleted -= value; }
-		}
-		internal void Finish() { progress = 1; done = true; Action<AsyncOperation> a = onCompleted; onCompleted = null; a?.Invoke(this); }
+		internal void Finish() { progress = 1; done = true; }
 	}
 }

@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: Social (UnityEngine.SocialPlatforms), WWW and UnityWebRequest
+// Part of the stand-in for the Unity engine: Social (UnityEngine.SocialPlatforms), WWW and UnityEngine.Networking
 // (no request is ever sent), AndroidJavaClass/AndroidJavaObject (calls recorded) and the script attributes.
 using System;
 using System.Collections.Generic;
@@ -7,36 +7,24 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
-		bool authenticated { get; }
 	}
 	public interface ISocialPlatform
 	{
 		ILocalUser localUser { get; }
-		void Authenticate(ILocalUser user, Action<bool> callback);
 	}
 
-	/// <summary>The platform Social uses until another is made active: signing in always succeeds, as a local user "Player".</summary>
+	/// <summary>The platform Social uses until another is made active: signing in always succeeds.</summary>
 	public class Local : ISocialPlatform
 	{
 		class User : ILocalUser
 		{
-			public string userName { get; private set; } = "";
-			public string id { get; private set; } = "";
-			public Texture2D image { get { return null; } }
-			public bool authenticated { get; private set; }
-			public void Authenticate(Action<bool> callback) { authenticated = true; userName = "Player"; id = "1"; callback?.Invoke(true); }
+			public void Authenticate(Action<bool> callback) { callback?.Invoke(true); }
 		}
 		readonly User user = new User();
 		public ILocalUser localUser { get { return user; } }
-		public void Authenticate(ILocalUser u, Action<bool> callback) { user.Authenticate(callback); }
 	}
 }
 
@@ -60,26 +48,21 @@ namespace UnityEngine
 	/// Nothing is sent: the request is done from the next frame on, with error "Cannot resolve destination host" and
 	/// an empty body — or, when UNITY_NETWORK is "up", with no error, an empty body and a blank 8x8 texture.
 	/// </summary>
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		readonly int frame = Time.frameCount;
 		readonly bool up = Network.Up;
 		Texture2D picture;
 		public WWW(string url) { this.url = url; }
-		public WWW(string url, byte[] postData) : this(url) { }
 		public string url { get; private set; }
 		public bool isDone { get { return Time.frameCount > frame; } }
-		public float progress { get { return isDone ? 1 : 0; } }
 		public string error { get { return isDone && !up ? Network.Offline : null; } }
-		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
 		public Texture2D texture { get { return isDone && up ? picture ?? (picture = new Texture2D(8, 8) { name = url ?? "" }) : null; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public void Dispose() { }
 	}
 
 	/// <summary>Records every call in Calls ("Class.Method(args)"; "new Class(args)" for a constructor) and returns defaults (a new recording object for an AndroidJavaObject result).</summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public static readonly List<string> Calls = new List<string>();
 		protected readonly string className;
@@ -99,13 +82,8 @@ namespace UnityEngine
 			if (methodName == "startActivity") { Engine.ApplicationPause(true); Engine.ApplicationPause(false); }
 		}
 		public T Call<T>(string methodName, params object[] args) { return Result<T>(Record(methodName, args)); }
-		public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(Record(methodName, args)); }
-		public T Get<T>(string fieldName) { Record("Get", new object[] { fieldName }); return Result<T>(fieldName); }
-		public void Set<T>(string fieldName, T value) { Record("Set", new object[] { fieldName, value }); }
 		public T GetStatic<T>(string fieldName) { Record("GetStatic", new object[] { fieldName }); return Result<T>(fieldName); }
-		public void SetStatic<T>(string fieldName, T value) { Record("SetStatic", new object[] { fieldName, value }); }
-		public void Dispose() { }
 		public override string ToString() { return className; }
 	}
 	public class AndroidJavaClass : AndroidJavaObject
@@ -115,10 +93,10 @@ namespace UnityEngine
 	}
 
 	public abstract class PropertyAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() : this(8) { } public SpaceAttribute(float height) { this.height = height; } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : PropertyAttribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
@@ -126,43 +104,14 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 }
 
 namespace UnityEngine.Networking
 {
-	public class DownloadHandler
-	{
-		public string text { get { return ""; } }
-		public byte[] data { get { return new byte[0]; } }
-	}
-	public class UnityWebRequestAsyncOperation : AsyncOperation
-	{
-		public UnityWebRequest webRequest { get; internal set; }
-	}
-
-	/// <summary>Like WWW: nothing is sent; done on the next frame, with an error unless UNITY_NETWORK is "up".</summary>
-	public class UnityWebRequest : IDisposable
-	{
-		int sentAt = -1;
-		readonly bool up = Network.Up;
-		public UnityWebRequest(string url) { this.url = url; downloadHandler = new DownloadHandler(); }
-		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
-		public string url { get; set; }
-		public DownloadHandler downloadHandler { get; set; }
-		public bool isDone { get { return sentAt >= 0 && Time.frameCount > sentAt; } }
-		public bool isNetworkError { get { return isDone && !up; } }
-		public string error { get { return isNetworkError ? Network.Offline : null; } }
-		public UnityWebRequestAsyncOperation SendWebRequest()
-		{
-			sentAt = Time.frameCount;
-			return new UnityWebRequestAsyncOperation { webRequest = this, doneWhen = () => isDone };
-		}
-		public void Dispose() { }
-	}
+	// The scripts only import this namespace; none of them makes a web request.
+	public class UnityWebRequest { }
 }

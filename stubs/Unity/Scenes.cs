@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene : IEquatable<Scene>
 	{
@@ -13,14 +13,9 @@ namespace UnityEngine.SceneManagement
 		readonly int index;
 		internal Scene(string name, int buildIndex) { sceneName = name; index = buildIndex; }
 		public string name { get { return sceneName ?? ""; } }
-		public int buildIndex { get { return sceneName == null ? -1 : index; } }
-		public bool isLoaded { get { return sceneName != null && index == Engine.activeScene; } }
-		public bool IsValid() { return sceneName != null; }
 		public bool Equals(Scene o) { return sceneName == o.sceneName && index == o.index; }
 		public override bool Equals(object o) { return o is Scene s && Equals(s); }
 		public override int GetHashCode() { return index; }
-		public static bool operator ==(Scene a, Scene b) { return a.Equals(b); }
-		public static bool operator !=(Scene a, Scene b) { return !a.Equals(b); }
 	}
 
 	/// <summary>
@@ -31,12 +26,10 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static int sceneCountInBuildSettings { get { return Engine.scenes.Count; } }
 		public static Scene GetActiveScene() { return Engine.activeScene < 0 ? new Scene() : new Scene(Engine.scenes[Engine.activeScene].Key, Engine.activeScene); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Engine.RequestLoad(Find(sceneName), false); }
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Engine.RequestLoad(sceneBuildIndex, false); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Engine.RequestLoad(Find(sceneName), true); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return Engine.RequestLoad(sceneBuildIndex, true); }
 
 		internal static int IndexOf(string name) { return Engine.scenes.FindIndex(s => s.Key == name); }
 		static int Find(string name)

@@ -71,7 +71,7 @@ namespace UnityEngine
 		}
 		static GameObject CloneObject(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			var go = new GameObject(src.name, src.transform is RectTransform) { tag = src.tag, layer = src.layer };
+			var go = new GameObject(src.name, src.transform is RectTransform) { tag = src.tag };
 			go.active = src.active;
 			map[src] = go;
 			if (parent != null) { go.transform.parentTransform = parent; parent.children.Add(go.transform); }

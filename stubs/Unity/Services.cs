@@ -13,46 +13,35 @@ namespace UnityEngine
 	/// <summary>Follows the host's Engine.Step calls; no clock is read.</summary>
 	public static class Time
 	{
-		internal static double exactTime, realtime, unscaledExact;
+		internal static double exactTime, realtime;
 		static float scale = 1;
 		public static float time { get { return (float)exactTime; } }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get { return (float)unscaledExact; } }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)realtime; } }
-		public static float timeSinceLevelLoad { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get { return scale; } set { if (value < 0) throw new ArgumentException("Time.timeScale can't be negative"); scale = value; } }
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			deltaTime = dt * scale;
 			exactTime += deltaTime;
-			unscaledExact += dt;
 			realtime += dt;
-			timeSinceLevelLoad += deltaTime;
 		}
 		internal static void ResetClock()
 		{
-			exactTime = realtime = unscaledExact = 0;
-			deltaTime = unscaledDeltaTime = timeSinceLevelLoad = 0;
+			exactTime = realtime = 0;
+			deltaTime = 0;
 			frameCount = 0;
 			scale = 1;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 
-	/// <summary>Every line goes to Console.Out and Engine.LogWritten; warnings start "Warning: ", errors "Error: ".</summary>
+	/// <summary>Every line goes to Console.Out; warnings start "Warning: ", errors "Error: ".</summary>
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { Engine.Write(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Engine.Write("Warning: " + Text(message)); }
 		public static void LogError(object message) { Engine.Write("Error: " + Text(message)); }
 		public static void LogError(object message, Object context) { LogError(message); }
@@ -63,11 +52,9 @@ namespace UnityEngine
 			lines.RemoveAll(l => l.Contains(" System.Reflection.") || l.Contains(" InvokeStub_"));
 			Engine.Write("Error: " + string.Join("\n", lines));
 		}
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, tvOS = 31 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
@@ -78,8 +65,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Settings (read on every access): UNITY_PERSISTENT_DATA_PATH, UNITY_SYSTEM_LANGUAGE (a SystemLanguage name, default
-	/// English), UNITY_PLATFORM (a RuntimePlatform name, default LinuxPlayer), UNITY_APP_VERSION (default 1.4.1),
-	/// UNITY_NETWORK ("up": reachable via LAN, else not reachable).
+	/// English), UNITY_PLATFORM (a RuntimePlatform name, default LinuxPlayer).
 	/// </summary>
 	public static class Application
 	{
@@ -97,52 +83,27 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static SystemLanguage systemLanguage { get { return EnumSetting("UNITY_SYSTEM_LANGUAGE", SystemLanguage.English); } }
 		public static RuntimePlatform platform { get { return EnumSetting("UNITY_PLATFORM", RuntimePlatform.LinuxPlayer); } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static string version { get { string v = Setting("UNITY_APP_VERSION"); return string.IsNullOrEmpty(v) ? "1.4.1" : v; } }
-		public static NetworkReachability internetReachability { get { return Setting("UNITY_NETWORK") == "up" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; } }
-		public static int targetFrameRate { get; set; } = -1;
 
-		/// <summary>The last address OpenURL was given (null if none), and all of them in order.</summary>
+		/// <summary>The last address OpenURL was given (null if none).</summary>
 		public static string LastURL { get; private set; }
-		public static readonly List<string> OpenedURLs = new List<string>();
-		/// <summary>Set by Quit (the host ends its loop).</summary>
-		public static bool QuitRequested { get; private set; }
 
-		public static void OpenURL(string url) { LastURL = url; OpenedURLs.Add(url); Debug.Log("OpenURL: " + url); }
-		/// <summary>Records the request and sends OnApplicationQuit to every active script (once).</summary>
-		public static void Quit()
-		{
-			if (QuitRequested) return;
-			QuitRequested = true;
-			Engine.SendToAll("OnApplicationQuit", null);
-		}
-		internal static void ResetRecords() { LastURL = null; OpenedURLs.Clear(); QuitRequested = false; targetFrameRate = -1; }
+		public static void OpenURL(string url) { LastURL = url; Debug.Log("OpenURL: " + url); }
+		internal static void ResetRecords() { LastURL = null; }
 
 		public static int loadedLevel { get { return Engine.activeScene; } }
-		public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-		public static int levelCount { get { return Engine.scenes.Count; } }
 		public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
-		public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return SceneManagement.SceneManager.LoadSceneAsync(index); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManagement.SceneManager.LoadSceneAsync(levelName); }
 	}
-
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	/// <summary>A 1080x1920 portrait phone screen; the host may change the size.</summary>
 	public static class Screen
 	{
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
-		public static float dpi { get; set; } = 420;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		internal static void ResetDefaults() { width = 1080; height = 1920; dpi = 420; sleepTimeout = SleepTimeout.SystemSetting; orientation = ScreenOrientation.Portrait; }
+		internal static void ResetDefaults() { width = 1080; height = 1920; }
 	}
 
 	public static class ScreenCapture
@@ -254,26 +215,19 @@ namespace UnityEngine
 		internal static void Forget() { store = null; storePath = null; }
 
 		public static void SetInt(string key, int value) { Set(Data.Ints, key, value); }
-		public static void SetFloat(string key, float value) { Set(Data.Floats, key, value); }
 		public static void SetString(string key, string value) { Set(Data.Strings, key, value ?? ""); }
 		public static int GetInt(string key, int defaultValue = 0) { return Data.Ints.TryGetValue(key, out int v) ? v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return Data.Floats.TryGetValue(key, out float v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Data.Strings.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static bool HasKey(string key) { Store d = Data; return d.Ints.ContainsKey(key) || d.Floats.ContainsKey(key) || d.Strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { Store d = Data; if (d.Ints.Remove(key) | d.Floats.Remove(key) | d.Strings.Remove(key)) Write(); }
-		public static void DeleteAll() { Data.Ints.Clear(); store.Floats.Clear(); store.Strings.Clear(); Write(); }
-		public static void Save() { Data.GetHashCode(); Write(); }
 	}
 
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		/// <summary>The bytes as UTF-8 (a byte order mark dropped).</summary>
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return (byte[])data.Clone(); } }
 		public override string ToString() { return text; }
 	}
 
@@ -290,7 +244,6 @@ namespace UnityEngine
 		static readonly string[] imageTypes = { ".png", ".jpg", ".jpeg" };
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{

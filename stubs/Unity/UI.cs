@@ -8,9 +8,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -23,22 +21,9 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		List<UnityAction> calls = new List<UnityAction>();
-		public int ListenerCount { get { return calls.Count; } }
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public override void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
-	}
-
-	[Serializable]
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-		public int ListenerCount { get { return calls.Count; } }
-		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public override void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
 	}
 
 }
@@ -57,30 +42,22 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_RaycastTarget = true;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-		public Material material { get; set; }
-		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
 
-	public class MaskableGraphic : Graphic
-	{
-		public bool maskable { get; set; } = true;
-	}
+	public class MaskableGraphic : Graphic { }
 
 	public class Text : MaskableGraphic
 	{
 		[SerializeField] string m_Text = "";
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+		public enum Type { Simple, Filled }
 		[SerializeField] float m_FillAmount = 1;
 		public Sprite sprite { get; set; }
 		public Type type { get; set; }
-		public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
 		/// <summary>Clamped to 0..1.</summary>
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 	}
@@ -98,15 +75,11 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
 	}
 
-	/// <summary>size and value are clamped to 0..1; setting value raises onValueChanged when it changes.</summary>
+	/// <summary>size is clamped to 0..1.</summary>
 	public class Scrollbar : Selectable
 	{
-		[Serializable] public class ScrollEvent : UnityEvent<float> { }
-		[SerializeField] float m_Size = 0.2f, m_Value;
-		[SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
+		[SerializeField] float m_Size = 0.2f;
 		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-		public float value { get { return m_Value; } set { float v = Mathf.Clamp01(value); if (v == m_Value) return; m_Value = v; m_OnValueChanged.Invoke(v); } }
-		public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 	}
 }
 

@@ -14,7 +14,7 @@ namespace Facebook.Unity
 	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public interface IResult
 	{
@@ -23,7 +23,7 @@ namespace Facebook.Unity
 		string RawResult { get; }
 		IDictionary<string, object> ResultDictionary { get; }
 	}
-	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+	public interface ILoginResult : IResult { }
 	public interface IGraphResult : IResult { }
 	public interface IShareResult : IResult { }
 	public interface IAppInviteResult : IResult { }
@@ -35,7 +35,6 @@ namespace Facebook.Unity
 		public bool Cancelled { get; set; }
 		public string RawResult { get; set; } = "{}";
 		public IDictionary<string, object> ResultDictionary => Facebook.MiniJSON.Json.Deserialize(RawResult) as Dictionary<string, object>;
-		public AccessToken AccessToken { get; set; }
 	}
 
 	public class AccessToken
@@ -43,8 +42,6 @@ namespace Facebook.Unity
 		public static AccessToken CurrentAccessToken { get; set; }
 		public string UserId { get; set; }
 		public string TokenString { get; set; }
-		public IEnumerable<string> Permissions { get; set; }
-		public DateTime ExpirationTime { get; set; }
 	}
 
 	public static class FB
@@ -88,10 +85,10 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
-			var token = new AccessToken { UserId = UserId, TokenString = "standin-token-" + UserId, Permissions = (permissions ?? Enumerable.Empty<string>()).ToList(), ExpirationTime = DateTime.Now.AddDays(60) };
+			var token = new AccessToken { UserId = UserId, TokenString = "standin-token-" + UserId };
 			AccessToken.CurrentAccessToken = token;
 			Debug.Log("Facebook: signed in as " + token.UserId);
-			callback?.Invoke(new Result { AccessToken = token, RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { ["user_id"] = token.UserId, ["access_token"] = token.TokenString }) });
+			callback?.Invoke(new Result { RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { ["user_id"] = token.UserId, ["access_token"] = token.TokenString }) });
 		}
 
 		public static void LogOut() { AccessToken.CurrentAccessToken = null; }

@@ -1,11 +1,11 @@
 // Stand-in for the Flurry Analytics plug-in for Unity (namespace Analytics: IAnalytics, Flurry,
-// MonoSingleton<T>, LogLevel): no network; sessions and events are recorded in Flurry.Events and printed.
+// MonoSingleton<T>, LogLevel): no network; events are recorded in Flurry.Events; sessions and events are printed.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Analytics
 {
-	public enum LogLevel { All, Debug, Info, Warn, Error, Assert }
+	public enum LogLevel { All }
 
 	public interface IAnalytics
 	{
@@ -39,15 +39,11 @@ namespace Analytics
 	{
 		/// <summary>Every event logged, in order: its name and parameters (or null).</summary>
 		public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Events = new List<KeyValuePair<string, Dictionary<string, string>>>();
-		public static LogLevel Level { get; private set; }
-		/// <summary>How many sessions were started.</summary>
-		public static int Sessions { get; private set; }
 
-		public void SetLogLevel(LogLevel level) { Level = level; }
+		public void SetLogLevel(LogLevel level) { }
 
 		public void StartSession(string iOSApiKey, string androidApiKey)
 		{
-			Sessions++;
 			UnityEngine.Debug.Log("Flurry: session started");
 		}
 

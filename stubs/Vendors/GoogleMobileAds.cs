@@ -13,11 +13,9 @@ namespace GoogleMobileAds.Api
 	{
 		/// <summary>Every ad shown, in order: "interstitial", "rewarded" or "banner".</summary>
 		public static readonly List<string> ShownAds = new List<string>();
-		public static string AppId { get; private set; }
 
 		public static void Initialize(string appId)
 		{
-			AppId = appId;
 			Debug.Log("AdMob: initialized " + appId);
 		}
 
@@ -41,18 +39,14 @@ namespace GoogleMobileAds.Api
 		public string Message { get; set; }
 	}
 
-	public class Reward : EventArgs
-	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
-	}
+	public class Reward : EventArgs { }
 
 	public class AdSize
 	{
 		public static readonly AdSize Banner = new AdSize();
 	}
 
-	public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+	public enum AdPosition { Bottom }
 
 	/// <summary>What the three ad kinds share: loading, events, showing.</summary>
 	public abstract class AdBase
@@ -108,7 +102,7 @@ namespace GoogleMobileAds.Api
 			MobileAds.Record("rewarded", adUnitId);
 			RaiseOpening();
 			OnAdStarted?.Invoke(this, EventArgs.Empty);
-			if (WatchToEnd) OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+			if (WatchToEnd) OnAdRewarded?.Invoke(this, new Reward());
 			RaiseClosed();
 		}
 	}

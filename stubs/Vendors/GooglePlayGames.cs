@@ -2,7 +2,6 @@
 // network. Activate makes PlayGamesPlatform the engine's Social.Active; signing in (Social.localUser.
 // Authenticate) always succeeds as the local player named by the setting GPGS_PLAYER_NAME (default "Player").
 using System;
-using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -11,14 +10,10 @@ namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration
 	{
-		public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
-		public IList<string> Scopes { get; private set; }
-
 		public class Builder
 		{
-			readonly List<string> scopes = new List<string>();
-			public Builder AddOauthScope(string scope) { scopes.Add(scope); return this; }
-			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration { Scopes = scopes.AsReadOnly() }; }
+			public Builder AddOauthScope(string scope) { return this; }
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }
@@ -58,13 +53,9 @@ namespace GooglePlayGames
 		readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
 
 		public static bool DebugLogEnabled { get; set; }
-		public static PlayGamesClientConfiguration Configuration { get; private set; }
 		public static PlayGamesPlatform Instance { get { return instance ?? (instance = new PlayGamesPlatform()); } }
 
-		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
-		{
-			Configuration = configuration;
-		}
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
 
 		public static PlayGamesPlatform Activate()
 		{
@@ -74,10 +65,7 @@ namespace GooglePlayGames
 		}
 
 		public ILocalUser localUser { get { return user; } }
-		public void Authenticate(ILocalUser unused, Action<bool> callback) { user.Authenticate(callback); }
-		public bool IsAuthenticated() { return user.authenticated; }
 		public string GetUserDisplayName() { return user.userName; }
-		public string GetUserId() { return user.id; }
 		/// <summary>A placeholder address (no picture is ever served); null when signed out.</summary>
 		public string GetUserImageUrl() { return user.authenticated ? "https://images.example/gpgs/" + user.id + ".png" : null; }
 		/// <summary>Null: the configuration asks for no server auth code and there is no server here.</summary>

@@ -8,10 +8,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+	public enum ProductType { Consumable }
+	public enum InitializationFailureReason { }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { PaymentDeclined }
 
 	public interface IStoreListener
 	{
@@ -42,8 +42,7 @@ namespace UnityEngine.Purchasing
 	{
 		public string id { get; private set; }
 		public string storeSpecificId { get; private set; }
-		public ProductType type { get; private set; }
-		public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+		public ProductDefinition(string id) { this.id = id; storeSpecificId = id; }
 	}
 
 	public class ProductMetadata
@@ -80,7 +79,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
 			products.RemoveAll(p => p.id == id);
-			products.Add(new ProductDefinition(id, type));
+			products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -134,8 +133,5 @@ namespace UnityEngine.Purchasing
 namespace UnityEngine.Purchasing.Security
 {
 	// The scripts only import this namespace; receipt validation is never called, so nothing validates.
-	public class IAPSecurityException : Exception
-	{
-		public IAPSecurityException() : base("Receipt validation is not available in the stand-in") { }
-	}
+	public class IAPSecurityException : Exception { }
 }
