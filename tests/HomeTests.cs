@@ -141,9 +141,11 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void TheLevelWindowShowsTheClickedLevelAndPlayLoadsIt()
+	public void TheLevelWindowShowsTheClickedLevelPlayLoadsItAndHomeKeepsTheMapWhereItWas()
 	{
 		Home(s => Stars(s, 3, 3, 2, 1, 1, 1));
+		// The player has scrolled the map down to level 7.
+		Engine.FindAny("MapContent").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -777);
 		Game.Click("Level (7)");
 		Assert.Equal("Free kick", Game.Text("ModeTitle"));
 		Assert.Equal("Level 7", Game.Text("LevelNumber"));
@@ -155,6 +157,10 @@ public class HomeTests
 		Assert.Equal("Level1", Scene());
 		Assert.Equal(7, LevelManager.LevelInt);
 		Assert.Equal(200, Engine.FindAny("LevelManager").GetComponent<LevelManager>().Req1);
+		Engine.FindAny("LevelManager").GetComponent<LevelManager>().LoadHome();
+		Game.Wait(2);
+		Assert.Equal("Home", Scene());
+		Assert.Equal(new Vector2(0, -777), Engine.FindAny("MapContent").GetComponent<RectTransform>().anchoredPosition);
 	}
 
 	[Fact]
