@@ -322,9 +322,17 @@ public class HomeTests
 		Assert.False(Game.Active("TravelsPage"));
 		Game.Wait(1);
 		Assert.Equal(new[] { "5/5", "7/7", "0/9" }, new[] { 2, 3, 4 }.Select(m => Text("Mission (" + m + ")", "Progress")));
+		Assert.Equal(new[] { true, false, false }, new[] { 2, 3, 4 }.Select(m => Engine.FindAny("Mission (" + m + ")").transform.Find("Done").gameObject.activeSelf));
+		float coins = Game.Save.coins;
+		Game.Click("ClaimMission (3)");
+		Game.Wait(1);
+		Assert.Equal(new[] { 4, 0 }, new[] { Game.Save.currMission, Game.Save.currMissionCounter });
+		Assert.Equal(coins + 300, (float)Game.Save.coins);
+		Assert.True(Engine.FindAny("Mission (3)").transform.Find("Done").gameObject.activeSelf);
+		Assert.True(Engine.FindAny("ClaimMission (4)").activeInHierarchy && !Engine.FindAny("ClaimMission (4)").GetComponent<Button>().interactable);
 		Game.Click("StatisticsButton");
 		Assert.Equal("Statistics", Text("BotWindow", "Title"));
-		Assert.Equal(new[] { "20", "7", "35%", "2/30", "3/120" }, new[] { Text("StatShots", "Value"), Text("StatGoals", "Value"), Text("StatGoals", "Percent"), Text("StatMissions", "Value"), Text("StatLevels", "Value") });
+		Assert.Equal(new[] { "20", "7", "35%", "3/30", "3/120" }, new[] { Text("StatShots", "Value"), Text("StatGoals", "Value"), Text("StatGoals", "Percent"), Text("StatMissions", "Value"), Text("StatLevels", "Value") });
 		Game.Click("CloseBotWindow");
 		Game.Wait(1);
 		Assert.False(Game.Active("BotWindow"));
