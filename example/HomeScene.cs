@@ -596,17 +596,14 @@ public static class HomeScene
 		return button;
 	}
 
-	/// <summary>A text whose key AutoLocalizingText turns into the game language.</summary>
-	static Text Loc(Text text, string key)
-	{
-		text.text = key;
-		text.gameObject.AddComponent<AutoLocalizingText>();
-		return text;
-	}
-
 	static Text Loc(Button button, string key)
 	{
-		return Loc(Kit.Label("Label", button.gameObject), key);
+		return Kit.Localized(Kit.Label("Label", button.gameObject), key);
+	}
+
+	static Text Loc(Text text, string key)
+	{
+		return Kit.Localized(text, key);
 	}
 
 	/// <summary>A small closed window with a message and an OK button that closes it.</summary>

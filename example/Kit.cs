@@ -51,6 +51,14 @@ public static class Kit
 		return image;
 	}
 
+	/// <summary>A text whose key AutoLocalizingText turns into the game language.</summary>
+	public static Text Localized(Text text, string key)
+	{
+		text.text = key;
+		text.gameObject.AddComponent<AutoLocalizingText>();
+		return text;
+	}
+
 	/// <summary>A bar drawn by its fill amount.</summary>
 	public static Image Bar(string name, GameObject parent, float fill = 1f)
 	{

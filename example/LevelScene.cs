@@ -183,21 +183,21 @@ public static class LevelScene
 		var continueObject = Kit.Obj("ContinueWindow", canvas, false);
 		var continueTimer = continueObject.AddComponent<ContinueTimer>();
 		Kit.Anim(continueObject, "MiniShopIn", 0.5f);
-		Loc(Kit.Label("Title", continueObject), "Title.Continue");
+		Kit.Localized(Kit.Label("Title", continueObject), "Title.Continue");
 		continueTimer.Filler = Kit.Bar("Filler", continueObject);
 		continueTimer.rewIcon = Kit.Picture("RewIcon", continueObject);
 		continueTimer.rewText = Kit.Label("RewText", continueObject);
 		continueTimer.CostText = Kit.Label("CostText", continueObject);
 		continueTimer.shoeSprite = Kit.Blank("Shoe");
 		var yes = Kit.Button("YesButton", continueObject, continueTimer.OhTheyClickedYes);
-		Loc(Kit.Label("Label", yes.gameObject), "Button.Yes");
+		Kit.Localized(Kit.Label("Label", yes.gameObject), "Button.Yes");
 		continueTimer.YesButt = yes.GetComponent<Image>();
 		var no = Kit.Button("NoButton", continueObject, manager.DeclineContinue);
-		Loc(Kit.Label("Label", no.gameObject), "Button.No");
+		Kit.Localized(Kit.Label("Label", no.gameObject), "Button.No");
 		continueTimer.NoButt = no.GetComponent<Image>();
 		// The mini shop that "MiniShopIn" slides in when the diamonds are short.
 		continueTimer.NoMoreDiamonds = Kit.Obj("NoMoreDiamonds", continueObject);
-		Loc(Kit.Label("Label", Kit.Button("MiniShopBuy", continueTimer.NoMoreDiamonds, () => purchaser.BuyConsumable("diamonds_1000")).gameObject), "Button.Buy");
+		Kit.Localized(Kit.Label("Label", Kit.Button("MiniShopBuy", continueTimer.NoMoreDiamonds, () => purchaser.BuyConsumable("diamonds_1000")).gameObject), "Button.Buy");
 		manager.continueTimer = continueTimer;
 
 		// ---- results window (switched on by the LevelManager when the level ends) ----
@@ -293,10 +293,10 @@ public static class LevelScene
 		roulette.respinAsker = asker;
 		roulette.respinPanel = Kit.Obj("RespinPanel", rouletteObject, false);
 		Kit.Button("RespinVideo", roulette.respinPanel, asker.ShowVideo);
-		Loc(Kit.Label("Label", Kit.Button("RespinClose", roulette.respinPanel, () => roulette.respinPanel.SetActive(false)).gameObject), "Button.Close");
+		Kit.Localized(Kit.Label("Label", Kit.Button("RespinClose", roulette.respinPanel, () => roulette.respinPanel.SetActive(false)).gameObject), "Button.Close");
 		roulette.diamondsX2Panel = Kit.Obj("X2Panel", rouletteObject, false);
 		Kit.Button("X2Video", roulette.diamondsX2Panel, asker.ShowVideo);
-		Loc(Kit.Label("Label", Kit.Button("X2Close", roulette.diamondsX2Panel, () => roulette.diamondsX2Panel.SetActive(false)).gameObject), "Button.Close");
+		Kit.Localized(Kit.Label("Label", Kit.Button("X2Close", roulette.diamondsX2Panel, () => roulette.diamondsX2Panel.SetActive(false)).gameObject), "Button.Close");
 		roulette.SpinAgainForVideo = roulette.respinPanel;
 
 		var diamond = Kit.Prefab("FlyingDiamond");
@@ -313,16 +313,8 @@ public static class LevelScene
 		Kit.Anim(button, "PopOut", 0.3f);
 		var label = Kit.Label("Label", button, key ?? "x2");
 		if (key != null)
-			Loc(label, key);
+			Kit.Localized(label, key);
 		return button;
-	}
-
-	/// <summary>A text whose key AutoLocalizingText turns into the game language.</summary>
-	static Text Loc(Text text, string key)
-	{
-		text.text = key;
-		text.gameObject.AddComponent<AutoLocalizingText>();
-		return text;
 	}
 
 	static Texture2D[] Textures(string name, int count)
