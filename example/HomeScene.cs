@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class HomeScene
 {
-	public const int LevelCount = 120, LevelsPerCheckPoint = 6, StageCount = 3, MissionCount = 30, GearTypes = 8, GearPerType = 10;
+	public const int LevelCount = 120, LevelsPerCheckPoint = 6, StageCount = 3, MissionCount = 30, GearTypes = 8, ShopGearTypes = 4, GearPerType = 10;
 
 	static readonly LevelSystem.GameMode[] ModeCycle =
 	{
@@ -38,7 +38,6 @@ public static class HomeScene
 		for (int i = 1; i < saver.missionReqs.Length; i++)
 			saver.missionReqs[i] = 1 + 2 * i;
 		saver.currMission = 1;
-		saver.audioBools = new bool[2];
 		saver.lastGoalPoints = new List<int>(new int[10]);
 		Kit.Obj("LevelData").AddComponent<LevelData>();
 
@@ -152,7 +151,7 @@ public static class HomeScene
 		for (int i = 0; i < checkPointCount; i++)
 		{
 			int index = i;
-			levels.checkPointData[i] = new LevelSystem.CheckPoint();
+			levels.checkPointData[i] = new LevelSystem.CheckPoint { NextObjects = new List<int>(new int[LevelsPerCheckPoint]) };
 			var point = Btn("CheckPoint (" + (1 + i * LevelsPerCheckPoint) + ")", checkPoints, () => levels.SendReseetData(index)).gameObject;
 			Kit.Picture("Stars", point);
 			Kit.Picture("Top", point);
@@ -207,10 +206,11 @@ public static class HomeScene
 			chestScript.stars[i] = Kit.Picture("ChestStar (" + i + ")", chest, false).gameObject;
 			chestScript.stars[i].AddComponent<ParticleSystem>();
 		}
-		// One item per (item 1..9, category): the order DataSaver.InitializeEquipmentsList unlocks in.
-		chestScript.items = new ChestRewardController.Item[(GearPerType - 1) * GearTypes];
+		// One item per (item 1..9, shop category), in the order DataSaver.InitializeEquipmentsList unlocks
+		// in, each asking 5 stars more than the one before (CheckStars's example: 5, 10).
+		chestScript.items = new ChestRewardController.Item[(GearPerType - 1) * ShopGearTypes];
 		for (int k = 0; k < chestScript.items.Length; k++)
-			chestScript.items[k] = new ChestRewardController.Item { itemLocation = new Vector2(k % GearTypes, 1 + k / GearTypes), starsReq = 3 + k / GearTypes };
+			chestScript.items[k] = new ChestRewardController.Item { itemLocation = new Vector2(k % ShopGearTypes, 1 + k / ShopGearTypes), starsReq = 5 * (k + 1) };
 		chestScript.startActions = home;
 		chestScript.chestButton = Btn("CollectChest", chest, chestScript.CollectChest, () => splash.PlaySound(splashClip));
 
@@ -319,10 +319,11 @@ public static class HomeScene
 		Loc(Kit.Label("Title", friends), "Title.Friends");
 		Loc(Btn("CloseFriends", friends, () => friends.SetActive(false)), "Button.Close");
 
-		// The settings toggles flip the saved switches and re-apply the mixer snapshot.
 		Loc(Kit.Label("Title", settings), "Title.Settings");
-		Btn("MusicToggle", settings, () => { DataSaver.instance.audioBools[0] = !DataSaver.instance.audioBools[0]; audio.CheckAgain(); });
-		Btn("SoundToggle", settings, () => { DataSaver.instance.audioBools[1] = !DataSaver.instance.audioBools[1]; audio.CheckAgain(); });
+		var toggles = settings.AddComponent<SoundToggles>();
+		toggles.audioDisabler = audio;
+		Btn("MusicToggle", settings, () => toggles.Toggle(0));
+		Btn("SoundToggle", settings, () => toggles.Toggle(1));
 		Loc(Btn("CloseSettings", settings, () => settings.SetActive(false)), "Button.Close");
 
 		// ---- diamond shop ----
@@ -454,8 +455,8 @@ public static class HomeScene
 		var gear = shop.AddComponent<CustomizationManager>();
 		shop.AddComponent<AudioSource>();
 		gear.game = "WorldCup";
-		gear.imagenes = new CustomizationManager.Objetos[GearTypes];
-		for (int t = 0; t < GearTypes; t++)
+		gear.imagenes = new CustomizationManager.Objetos[ShopGearTypes];
+		for (int t = 0; t < ShopGearTypes; t++)
 		{
 			var prices = new int[GearPerType];
 			for (int i = 1; i < GearPerType; i++)
@@ -474,10 +475,10 @@ public static class HomeScene
 		gear.hexBall = Kit.Obj("HexBall", shop, false);
 		gear.checkedSprite = Kit.Blank("Checked");
 		gear.lockedSprite = Kit.Blank("Locked");
-		gear.toUnlockIcons = Kit.Blanks("UnlockIcon", GearTypes);
+		gear.toUnlockIcons = Kit.Blanks("UnlockIcon", ShopGearTypes);
 
 		var categories = Kit.Obj("GearCategories", shop);
-		for (int t = 0; t < GearTypes; t++)
+		for (int t = 0; t < ShopGearTypes; t++)
 		{
 			int type = t;
 			Btn("GearCategory (" + t + ")", categories, () => gear.SelectItemsType(type));

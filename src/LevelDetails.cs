@@ -142,8 +142,8 @@ public class LevelDetails : MonoBehaviour {
     {
         SaverMap.SaveLastPos();
 
-        // Cost is compared with hearts; without enough hearts the reset offer for the previous
-        // checkpoint opens.
+        // Cost is compared with hearts; without enough hearts the reset offer for the level's
+        // checkpoint opens, read now: the tutorial sends its level before SetupCheckpoints tags it.
         if (Cost <= DataSaver.instance.hearts)
         {
             if (!started)
@@ -156,7 +156,7 @@ public class LevelDetails : MonoBehaviour {
         }
         else
         {
-            lvlSys.SendReseetData(checkpointnumber - 1);
+            lvlSys.SendReseetData(lvlSys.levelData[LevelInt].checkPointNumber - 1);
         }
     }
 

@@ -19,10 +19,11 @@ public class LivesReset : MonoBehaviour {
 	public void Confirmed()
 	{
 		// Each pass repeats the same checkpoint rollback, heart refill and refresh; only the star
-		// clearing depends on i.
+		// clearing depends on i, and levels not played yet have no stars to clear.
 		for (int i=0; i<LevelsToReset.Count; i++) {
 			DataSaver.instance.completedLevels = (checkPointint - 1);
-			DataSaver.instance.passedLevelsStars[DataSaver.instance.currentStage][LevelsToReset[i]] = 0;
+			if (LevelsToReset[i] < DataSaver.instance.passedLevelsStars[DataSaver.instance.currentStage].Count)
+				DataSaver.instance.passedLevelsStars[DataSaver.instance.currentStage][LevelsToReset[i]] = 0;
 			if (DataSaver.instance.hearts < DataSaver.instance.maxHearts) {
 				Debug.Log ("MAx hearts");
 				DataSaver.instance.hearts = DataSaver.instance.maxHearts;

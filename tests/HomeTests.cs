@@ -47,6 +47,10 @@ public class HomeTests
 			Game.Click("Goal");
 		Game.Kick(10);
 		string button = goals == 0 ? "HomeButton" : "CollectButton";
+		// Three stars spin the roulette first: its prize is collected.
+		Until(() => Game.Active(button) || Game.Active("RouletteButtons"));
+		if (Game.Active("RouletteButtons"))
+			Game.Click("RouletteCollect");
 		Until(() => Game.Active(button));
 		// The results' coins land first: a Collect while they fly never leaves the level.
 		Game.Wait(5);
@@ -166,9 +170,9 @@ public class HomeTests
 	[Fact]
 	public void WithoutHeartsTheCheckpointOffersALivesResetThatRefillsThemAndReloadsHome()
 	{
-		Home(s => { Stars(s, 3, 3, 3, 3, 3, 3, 0); s.hearts = 0; });
+		Home(s => { Stars(s, 3, 3, 3, 3, 3, 3, 3, 0); s.hearts = 0; });
 		GameObject levels = Engine.FindAny("Levels");
-		Game.Click("Level (7)");
+		Game.Click("Level (8)");
 		Game.Click("PlayButton");
 		Assert.Equal("Home", Scene());
 		Assert.True(Game.Active("LivesResetWindow"));
@@ -179,6 +183,16 @@ public class HomeTests
 		Assert.Equal(10f, (float)Game.Save.hearts);
 		Assert.Equal("10", Game.Text("LivesText"));
 		Assert.False(Game.Active("LivesResetWindow"));
+	}
+
+	[Fact]
+	public void WithoutHeartsTheTutorialsLevelTwoWindowOffersTheLivesReset()
+	{
+		Home(s => s.hearts = 0);
+		Assert.Equal("Level 2", Game.Text("LevelNumber"));
+		Game.Click("PlayButton");
+		Game.Click("ConfirmLivesReset");
+		Assert.Equal(10f, (float)Game.Save.hearts);
 	}
 
 	[Fact]
@@ -202,28 +216,32 @@ public class HomeTests
 	public void StarsWonFillTheChestWhichUnlocksItsGearItem()
 	{
 		Home(s => Stars(s, 3, 3, 3, 2, 2));
-		Assert.Equal("1/3", Game.Text("ChestStars"));
-		Assert.Equal(0, Game.Save.equipments[4][1]);
+		Assert.Equal("8/10", Game.Text("ChestStars"));
+		Assert.Equal(0, Game.Save.equipments[1][1]);
 		Play(6, 3);
-		Until(() => Game.Save.equipments[4][1] == 1);
-		Assert.Equal("3/3", Game.Text("ChestStars"));
-		Assert.Equal(1, Game.Save.equipments[4][1]);
+		Until(() => Game.Save.equipments[1][1] == 1);
+		Assert.Equal("10/10", Game.Text("ChestStars"));
 		Game.Click("CollectChest");
-		Assert.Equal("0/3", Game.Text("ChestStars"));
+		Assert.Equal("0/15", Game.Text("ChestStars"));
 		Assert.Equal(0f, Engine.FindAny("ChestBar").GetComponent<Image>().fillAmount);
-		Assert.Equal(5, Engine.FindAny("ChestUnlock").GetComponent<ChestRewardController>().currItem);
+		Assert.Equal(2, Engine.FindAny("ChestUnlock").GetComponent<ChestRewardController>().currItem);
+		// What the chest unlocked is on sale in the gear shop.
+		Game.Click("GearButton");
+		Game.Click("GearCategory (1)");
+		Game.Click("GearItem (1)");
+		Assert.Equal("500", Game.Text("GearPrice"));
 	}
 
 	[Fact]
 	public void BackFromLevelTwoHomeRunsChestMissionsGiftRateAndNextLevelInTurn()
 	{
 		Game.Start();
-		PlayHere(2);
+		PlayHere(3);
 		Assert.Equal("Level 2", Game.Text("LevelNumber"));
-		Play(2, 2);
+		Play(2, 3);
 		Assert.True(Engine.FindAny("Gift (3)").GetComponent<GiftScript>().isActive);
 		Until(() => Game.Save.equipments[0][1] == 1);
-		Assert.Equal("3/3", Game.Text("ChestStars"));
+		Assert.Equal("5/5", Game.Text("ChestStars"));
 		Assert.False(Game.Active("BotWindow"));
 		Game.Click("CollectChest");
 		Game.Wait(2);
@@ -356,7 +374,7 @@ public class HomeTests
 	[Fact]
 	public void TheMenuTogglesMusicAndSoundsThroughTheMixerSnapshots()
 	{
-		Home(s => Stars(s, 3, 3, 3));
+		string folder = Home(s => Stars(s, 3, 3, 3));
 		Assert.Equal("MusicOnAndSoundsOn", UnityEngine.Audio.AudioMixerSnapshot.Active.name);
 		Game.Click("MenuButton");
 		Game.Click("SettingsButton");
@@ -367,6 +385,9 @@ public class HomeTests
 		Game.Click("MusicToggle");
 		Assert.Equal("MusicOnAndSoundsOff", UnityEngine.Audio.AudioMixerSnapshot.Active.name);
 		Assert.Equal(new[] { false, true }, Game.Save.audioBools);
+		// The choice is saved: the next start plays with it.
+		Game.Start(null, f => File.Copy(Path.Combine(folder, "guardado.octo"), Path.Combine(f, "guardado.octo")));
+		Assert.Equal("MusicOnAndSoundsOff", UnityEngine.Audio.AudioMixerSnapshot.Active.name);
 	}
 
 	[Fact]

@@ -411,10 +411,8 @@ public class LevelTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(8, 2, "2/3", 2 / 3f)]
-	[InlineData(29, 9, "1/4", 0.25f)]
-	[InlineData(504, 71, "11/11", 1f)]
-	[InlineData(600, 71, "11/11", 1f)]
+	[InlineData(12, 1, "7/10", 0.7f)]
+	[InlineData(3330, 35, "180/180", 1f)]
 	public void ChestWalksItemsInOrderAndShowsAFullBarWhenAllAreEarned(int stars, int item, string text, float fill)
 	{
 		Returning.Home(1, save => save.savedAllStars = stars);
