@@ -195,6 +195,7 @@ public class LevelTests : IDisposable
 		Game.Wait(2);
 		Assert.Equal(9f, (float)Game.Save.hearts);
 		Assert.Equal("Home", Scene());
+		Assert.False(Host.Click("Level (2)"));
 	}
 
 	[Fact]
