@@ -334,13 +334,12 @@ public class AfterGameScript : MonoBehaviour
 							TopBarControl.UpdateTopBar();
 						};
 						totalRecivedCoins -= totalRecivedCoins;
-						// Only the eleventh coin triggers the scene change, replacing its payout
-						// callbacks.
+						// Only the eleventh coin triggers the scene change, after its payout.
 						if (i == 10)
 						{
 							if (home)
 							{
-								coinToTarget.addValue = delegate
+								coinToTarget.addValue += delegate
 								{
 									EndAnimations();
 								};
@@ -351,7 +350,7 @@ public class AfterGameScript : MonoBehaviour
 							}
 							else
 							{
-								coinToTarget.addValue = delegate
+								coinToTarget.addValue += delegate
 								{
 									EndAnimations();
 								};

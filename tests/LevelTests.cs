@@ -219,6 +219,15 @@ public class LevelTests : IDisposable
 	}
 
 	[Fact]
+	public void CollectCreditsTheWholeAmountShown()
+	{
+		PlayLevel1(2, 9);
+		Game.Click("CollectButton");
+		Game.Wait(5);
+		Assert.Equal("165", Game.Text("CoinsText"));
+	}
+
+	[Fact]
 	public void ThreeStarsSpinTheRouletteWhoseVideosRespinAndDouble()
 	{
 		PlayLevel1(3, 12);
