@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The ball: a swipe ends with the finger lifted (OnMouseUp), which kicks it, spending a shot and,
-/// when armed, a super shot.
+/// when armed, a super shot; the kick's circle hits count again from 0.
 /// </summary>
 public class Shoot : MonoBehaviour {
 
@@ -24,6 +24,7 @@ public class Shoot : MonoBehaviour {
 		if (!LevelManager.Timer)
 			LevelManager.currShoots--;
 		DataSaver.instance.totalShoots++;
+		circleScript.multiplicator = 0;
 		if (superShoot) {
 			DataSaver.instance.superShots -= 1;
 			DataSaver.instance.superShotsDone++;

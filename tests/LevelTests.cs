@@ -228,6 +228,19 @@ public class LevelTests : IDisposable
 	}
 
 	[Fact]
+	public void CircleHitMultipliesOnlyItsKicksGoal()
+	{
+		Returning.Level(4);
+		Game.Kick();
+		Find<circleScript>().gameObject.SendMessage("OnTriggerEnter", Engine.FindAny("Ball").GetComponent<Collider>());
+		Game.Click("Goal");
+		Game.Kick();
+		Game.Click("Goal");
+		Game.Wait(0.1f);
+		Assert.Equal("300", Game.Text("ScoreText"));
+	}
+
+	[Fact]
 	public void ThreeStarsSpinTheRouletteWhoseVideosRespinAndDouble()
 	{
 		PlayLevel1(3, 12);
