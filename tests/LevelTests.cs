@@ -195,6 +195,7 @@ public class LevelTests : IDisposable
 		Game.Wait(2);
 		Assert.Equal(9f, (float)Game.Save.hearts);
 		Assert.Equal("Home", Scene());
+		Assert.False(Host.Click("Level (2)"));
 	}
 
 	[Fact]
@@ -215,6 +216,28 @@ public class LevelTests : IDisposable
 		Assert.Equal("Level1", Scene());
 		Assert.Equal(5, LevelManager.currShoots);
 		Assert.False(Game.Active("Results"));
+	}
+
+	[Fact]
+	public void CollectCreditsTheWholeAmountShown()
+	{
+		PlayLevel1(2, 9);
+		Game.Click("CollectButton");
+		Game.Wait(5);
+		Assert.Equal("165", Game.Text("CoinsText"));
+	}
+
+	[Fact]
+	public void CircleHitMultipliesOnlyItsKicksGoal()
+	{
+		Returning.Level(4);
+		Game.Kick();
+		Find<circleScript>().gameObject.SendMessage("OnTriggerEnter", Engine.FindAny("Ball").GetComponent<Collider>());
+		Game.Click("Goal");
+		Game.Kick();
+		Game.Click("Goal");
+		Game.Wait(0.1f);
+		Assert.Equal("300", Game.Text("ScoreText"));
 	}
 
 	[Fact]
