@@ -33,9 +33,9 @@ public class TravelItem : MonoBehaviour {
 			UnlockThisOne ();
 		}
 		if (stageNumber > 0 && DataSaver.instance.passedLevelsStars.Count >= stageNumber) {
-			// Integer division turns entries into whole cups. Example: 36 entries of the previous
-			// stage give 3 cups.
-			int tmpCups = DataSaver.instance.passedLevelsStars [stageNumber - 1].Count / 12;
+			// Integer division turns levels into whole cups; index 0 is a placeholder. Example: 37
+			// entries (36 levels) of the previous stage give 3 cups.
+			int tmpCups = (DataSaver.instance.passedLevelsStars [stageNumber - 1].Count - 1) / 12;
 			Debug.Log ("PreviousStars:" + tmpCups);
 			if (tmpCups >= reqCups) {
 				UnlockThisOne ();
@@ -59,8 +59,8 @@ public class TravelItem : MonoBehaviour {
 			cupsText.text = ((DataSaver.instance.passedLevelsStars [stageNumber].Count-1) / 12).ToString () + "/" + reqCups.ToString ();
 
 			float tmpStar = 0f;
-			// Sums entries from index 1 to Count-2, skipping the first and last.
-			for (int li = DataSaver.instance.passedLevelsStars [stageNumber].Count - 1, j = 1; j < li; j++) {
+			// Sums entries from index 1 to Count-1, skipping the placeholder at index 0.
+			for (int li = DataSaver.instance.passedLevelsStars [stageNumber].Count, j = 1; j < li; j++) {
 				tmpStar += DataSaver.instance.passedLevelsStars [stageNumber] [j];
 			}
 			starsText.text = tmpStar.ToString () + "/" + reqCups * 12 * 3;

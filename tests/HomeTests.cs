@@ -339,9 +339,18 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void AStageUnlockedByTwelveLevelsCanBeTravelledTo()
+	public void TheTravelsPageCountsTheLastLevelsStarsAndTheNextStageWaitsForTheFirstCup()
 	{
 		Home(s => Stars(s, Enumerable.Repeat(3, 11).ToArray()));
+		Game.Click("TravelsButton");
+		Assert.Equal(new[] { "0/1", "33/36" }, new[] { "Cups", "Stars" }.Select(t => Text("Stage (1)", "Unlocked/" + t)));
+		Assert.False(Button("GoToStage (2)").interactable);
+	}
+
+	[Fact]
+	public void AStageUnlockedByTwelveLevelsCanBeTravelledTo()
+	{
+		Home(s => Stars(s, Enumerable.Repeat(3, 12).ToArray()));
 		Game.Click("TravelsButton");
 		Assert.False(Button("GoToStage (3)").interactable);
 		Game.Click("GoToStage (2)");
