@@ -8,9 +8,9 @@ public class GDPR : MonoBehaviour
 	private void Start()
 	{
 		// The home scene loads in the background from the start but stays inactive until consent
-		// is accepted.
+		// is accepted; a player who accepted before goes straight on.
 		this.loading = SceneManager.LoadSceneAsync("Home");
-		this.loading.allowSceneActivation = false;
+		this.loading.allowSceneActivation = PlayerPrefs.GetInt("GDPR") == 1;
 	}
 
 	public void OnLinkButton()

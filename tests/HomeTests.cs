@@ -93,6 +93,15 @@ public class HomeTests
 		Assert.True(File.Exists(Path.Combine(folder, "guardado.octo")));
 	}
 
+	[Fact]
+	public void AfterConsentTheNextStartGoesStraightToHome()
+	{
+		Game.Start();
+		Engine.Reset();
+		Host.Start();
+		Assert.Equal("Home", Scene());
+	}
+
 	/// <summary>A start from the save of the old version: best scores for levels 1 and 2, then one not played.</summary>
 	static string StartFromOldSave()
 	{
