@@ -41,7 +41,7 @@ public class MacroAdsManager : MonoBehaviour {
     {
         get
         {
-            return false;
+            return DataSaver.instance.adsOff;
         }
     }
 
@@ -79,7 +79,7 @@ public class MacroAdsManager : MonoBehaviour {
         AdRequest requestRewarded = new AdRequest.Builder().Build();
         rewarded.LoadAd(requestRewarded, adRewardedId); 
 
-        if ((Screen.height == PluginTest.getDisplayRealHeightPixels())) {
+        if (!NoAds && (Screen.height == PluginTest.getDisplayRealHeightPixels())) {
 
             banner = new BannerView(bannerId, AdSize.Banner, AdPosition.Bottom);
             banner.OnAdClosed += (object a, EventArgs b) =>

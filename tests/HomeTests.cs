@@ -319,6 +319,18 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void AfterAnAllowedPurchaseTheNextStartShowsNoAd()
+	{
+		string folder = Home(s => Stars(s, 3, 3, 3));
+		UnityEngine.Purchasing.UnityPurchasing.AllowNextPurchase();
+		Game.Click("ShopButton");
+		Game.Click("BuyDiamonds1000");
+		GoogleMobileAds.Api.MobileAds.ShownAds.Clear();
+		Game.Start(null, f => File.Copy(Path.Combine(folder, "guardado.octo"), Path.Combine(f, "guardado.octo")));
+		Assert.Empty(GoogleMobileAds.Api.MobileAds.ShownAds);
+	}
+
+	[Fact]
 	public void TheBottomWindowShowsTravelsMissionsAndStatistics()
 	{
 		Home(s => { Stars(s, 3, 2, 1, 0); s.currMission = 3; s.currMissionCounter = 9; s.totalShoots = 20; s.totalGoals = 7; });
