@@ -216,7 +216,7 @@ public class DataSaver : MonoBehaviour
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = File.Open(Application.persistentDataPath + "/guardado.octo", FileMode.Open);
+                using FileStream file = File.Open(Application.persistentDataPath + "/guardado.octo", FileMode.Open);
                 SaveClass save = (SaveClass)bf.Deserialize(file);
                 file.Close();
                 coins = save.coins;
@@ -316,7 +316,7 @@ public class DataSaver : MonoBehaviour
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = File.Open(Application.persistentDataPath + "/systemFileG.octo", FileMode.Open);
+                using FileStream file = File.Open(Application.persistentDataPath + "/systemFileG.octo", FileMode.Open);
                 DataSaveManager.SaveManager save = (DataSaveManager.SaveManager)bf.Deserialize(file);
                 file.Close();
                 coins = save.coins;

@@ -102,6 +102,14 @@ public class HomeTests
 		Assert.Equal("Home", Scene());
 	}
 
+	[Fact]
+	public void ADamagedSaveIsReplacedAndTheTutorialLevelLoads()
+	{
+		string folder = Game.Start(null, f => File.WriteAllText(Path.Combine(f, "guardado.octo"), "not a save"));
+		Assert.Equal("Level1", Scene());
+		Assert.NotEqual("not a save", File.ReadAllText(Path.Combine(folder, "guardado.octo")));
+	}
+
 	/// <summary>A start from the save of the old version: best scores for levels 1 and 2, then one not played.</summary>
 	static string StartFromOldSave()
 	{
