@@ -97,6 +97,23 @@ public class HomeTests
 		Assert.True(File.Exists(Path.Combine(folder, "guardado.octo")));
 	}
 
+	[Fact]
+	public void AfterConsentTheNextStartGoesStraightToHome()
+	{
+		Game.Start();
+		Engine.Reset();
+		Host.Start();
+		Assert.Equal("Home", Scene());
+	}
+
+	[Fact]
+	public void ADamagedSaveIsReplacedAndTheTutorialLevelLoads()
+	{
+		string folder = Game.Start(null, f => File.WriteAllText(Path.Combine(f, "guardado.octo"), "not a save"));
+		Assert.Equal("Level1", Scene());
+		Assert.NotEqual("not a save", File.ReadAllText(Path.Combine(folder, "guardado.octo")));
+	}
+
 	/// <summary>A start from the save of the old version: best scores for levels 1 and 2, then one not played.</summary>
 	static string StartFromOldSave()
 	{
@@ -328,6 +345,18 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void AfterAnAllowedPurchaseTheNextStartShowsNoAd()
+	{
+		string folder = Home(s => Stars(s, 3, 3, 3));
+		UnityEngine.Purchasing.UnityPurchasing.AllowNextPurchase();
+		Game.Click("ShopButton");
+		Game.Click("BuyDiamonds1000");
+		GoogleMobileAds.Api.MobileAds.ShownAds.Clear();
+		Game.Start(null, f => File.Copy(Path.Combine(folder, "guardado.octo"), Path.Combine(f, "guardado.octo")));
+		Assert.Empty(GoogleMobileAds.Api.MobileAds.ShownAds);
+	}
+
+	[Fact]
 	public void TheBottomWindowShowsTravelsMissionsAndStatistics()
 	{
 		Home(s => { Stars(s, 3, 2, 1, 0); s.currMission = 3; s.currMissionCounter = 9; s.totalShoots = 20; s.totalGoals = 7; });
@@ -357,9 +386,18 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void AStageUnlockedByTwelveLevelsCanBeTravelledTo()
+	public void TheTravelsPageCountsTheLastLevelsStarsAndTheNextStageWaitsForTheFirstCup()
 	{
 		Home(s => Stars(s, Enumerable.Repeat(3, 11).ToArray()));
+		Game.Click("TravelsButton");
+		Assert.Equal(new[] { "0/1", "33/36" }, new[] { "Cups", "Stars" }.Select(t => Text("Stage (1)", "Unlocked/" + t)));
+		Assert.False(Button("GoToStage (2)").interactable);
+	}
+
+	[Fact]
+	public void AStageUnlockedByTwelveLevelsCanBeTravelledTo()
+	{
+		Home(s => Stars(s, Enumerable.Repeat(3, 12).ToArray()));
 		Game.Click("TravelsButton");
 		Assert.False(Button("GoToStage (3)").interactable);
 		Game.Click("GoToStage (2)");
