@@ -135,8 +135,8 @@ namespace UnityEngine
 	/// <summary>No simulation: velocity is a property (a copy of the struct, as in Unity).</summary>
 	public class Rigidbody : Component
 	{
-		[SerializeField] Vector3 m_Velocity;
-		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+		[SerializeField] Vector3 motion;
+		public Vector3 velocity { get { return motion; } set { motion = value; } }
 		public float mass { get; set; } = 1;
 		public bool isKinematic { get; set; }
 	}

@@ -112,7 +112,7 @@ namespace UnityEngine
 				return transform;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+				if (r.required != null && GetComponent(r.required) == null) AddComponent(r.required);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);

@@ -38,48 +38,48 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class Graphic : UIBehaviour
 	{
-		[SerializeField] Color m_Color = Color.white;
-		[SerializeField] bool m_RaycastTarget = true;
-		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+		[SerializeField] Color tint = Color.white;
+		[SerializeField] bool raycast = true;
+		public virtual Color color { get { return tint; } set { tint = value; } }
+		public bool raycastTarget { get { return raycast; } set { raycast = value; } }
 	}
 
 	public class MaskableGraphic : Graphic { }
 
 	public class Text : MaskableGraphic
 	{
-		[SerializeField] string m_Text = "";
-		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+		[SerializeField] string content = "";
+		public virtual string text { get { return content; } set { content = value ?? ""; } }
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple, Filled }
-		[SerializeField] float m_FillAmount = 1;
+		[SerializeField] float fill = 1;
 		public Sprite sprite { get; set; }
 		public Type type { get; set; }
 		/// <summary>Clamped to 0..1.</summary>
-		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 	}
 
 	public class Selectable : UIBehaviour
 	{
-		[SerializeField] bool m_Interactable = true;
-		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+		[SerializeField] bool canInteract = true;
+		public bool interactable { get { return canInteract; } set { canInteract = value; } }
 	}
 
 	public class Button : Selectable
 	{
 		[Serializable] public class ButtonClickedEvent : UnityEvent { }
-		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+		[SerializeField] ButtonClickedEvent clicked = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get { return clicked; } set { clicked = value; } }
 	}
 
 	/// <summary>size is clamped to 0..1.</summary>
 	public class Scrollbar : Selectable
 	{
-		[SerializeField] float m_Size = 0.2f;
-		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
+		[SerializeField] float handleSize = 0.2f;
+		public float size { get { return handleSize; } set { handleSize = Mathf.Clamp01(value); } }
 	}
 }
 
