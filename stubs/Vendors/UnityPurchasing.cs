@@ -1,7 +1,8 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing, UnityEngine.Purchasing.Security): no store and no
 // payment. Initialize answers at once with the products added; every purchase answers unpaid
 // (OnPurchaseFailed, PaymentDeclined), except that a test's own call to UnityPurchasing.AllowNextPurchase()
-// lets exactly the next purchase through to ProcessPurchase. Restoring (Apple) finds nothing.
+// lets exactly the next purchase through to ProcessPurchase. Restoring (Apple) finds nothing; with no store, a
+// product has no price (an empty one).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +57,7 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
 		public bool availableToPurchase { get { return true; } }
-		public Product(ProductDefinition definition) { this.definition = definition; metadata = new ProductMetadata("$0.99"); }
+		public Product(ProductDefinition definition) { this.definition = definition; metadata = new ProductMetadata(""); }
 	}
 
 	public class ProductCollection
