@@ -39,7 +39,7 @@ public class LevelManager : MonoBehaviour {
 	public TutorialScript tutorial;
 
 	/// <summary>Time left for the last ball to reach the goal before the result is taken.</summary>
-	public float lastBallTime = 2f;
+	const float lastBallTime = 2f;
 
 	float secondsCounter;
 

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class SingleMissionScript : MonoBehaviour {
 
-    public enum RewardType { Coins, Diamonds, SuperShots }
+    public enum RewardType { Coins, Diamonds }
 
     public int missionNumber;
     public RewardType rewardType;
@@ -69,9 +69,6 @@ public class SingleMissionScript : MonoBehaviour {
                 break;
             case RewardType.Diamonds:
                 DataSaver.instance.diamonds += rewardAmount;
-                break;
-            case RewardType.SuperShots:
-                DataSaver.instance.superShots += rewardAmount;
                 break;
         }
         DataSaver.instance.currMission++;

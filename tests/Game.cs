@@ -49,11 +49,6 @@ static class Game
 		Engine.Run(seconds, Host.FrameTime);
 	}
 
-	public static string Show(string name = null)
-	{
-		return Host.Show(name);
-	}
-
 	/// <summary>The text of the Text on the first object with that name, active or not.</summary>
 	public static string Text(string name)
 	{

@@ -65,10 +65,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float pitch { get; set; } = 1;
-		/// <summary>No sound: playing is state that the host can read.</summary>
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	/// <summary>Camera.main is the first enabled camera on an active object tagged "MainCamera".</summary>
@@ -94,9 +92,7 @@ namespace UnityEngine
 	{
 		public Material(Shader shader) { }
 		public Texture mainTexture { get; set; }
-		/// <summary>The colours set by shader property name.</summary>
-		public readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		public void SetColor(string name, Color value) { colors[name] = value; }
+		public void SetColor(string name, Color value) { }
 	}
 
 	/// <summary>material (like Unity) copies the shared material on first read; setting it sets the renderer's own.</summary>
@@ -128,8 +124,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isStopped { get; private set; }
-		public void Stop() { isStopped = true; }
+		public void Stop() { }
 	}
 
 	/// <summary>No simulation: velocity is a property (a copy of the struct, as in Unity).</summary>

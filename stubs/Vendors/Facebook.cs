@@ -41,7 +41,6 @@ namespace Facebook.Unity
 	{
 		public static AccessToken CurrentAccessToken { get; set; }
 		public string UserId { get; set; }
-		public string TokenString { get; set; }
 	}
 
 	public static class FB
@@ -85,10 +84,10 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
-			var token = new AccessToken { UserId = UserId, TokenString = "standin-token-" + UserId };
+			var token = new AccessToken { UserId = UserId };
 			AccessToken.CurrentAccessToken = token;
 			Debug.Log("Facebook: signed in as " + token.UserId);
-			callback?.Invoke(new Result { RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { ["user_id"] = token.UserId, ["access_token"] = token.TokenString }) });
+			callback?.Invoke(new Result { RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { ["user_id"] = token.UserId }) });
 		}
 
 		public static void LogOut() { AccessToken.CurrentAccessToken = null; }

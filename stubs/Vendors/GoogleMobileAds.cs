@@ -110,14 +110,14 @@ namespace GoogleMobileAds.Api
 	public class BannerView : AdBase
 	{
 		/// <summary>Whether the banner is on screen.</summary>
-		public bool Visible { get; private set; }
+		bool visible;
 
 		public BannerView(string adUnitId, AdSize size, AdPosition position) { this.adUnitId = adUnitId; }
 		public void LoadAd(AdRequest request) { Load(); }
 		public void Show()
 		{
-			if (Visible) return;
-			Visible = true;
+			if (visible) return;
+			visible = true;
 			MobileAds.Record("banner", adUnitId);
 		}
 	}

@@ -1,17 +1,13 @@
 // Stand-in for Simple Android Notifications (Assets.SimpleAndroidNotifications): there are no device
-// notifications here; CancelAll only counts its calls.
+// notifications here; CancelAll only says so.
 using UnityEngine;
 
 namespace Assets.SimpleAndroidNotifications
 {
 	public static class NotificationManager
 	{
-		/// <summary>How many times CancelAll was called.</summary>
-		public static int CancelAllCalls;
-
 		public static void CancelAll()
 		{
-			CancelAllCalls++;
 			Debug.Log("Notifications: all cancelled");
 		}
 	}
