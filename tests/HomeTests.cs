@@ -242,7 +242,7 @@ public class HomeTests
 		Assert.Equal(coins + 300, (float)Game.Save.coins);
 		Assert.True(Game.Active("RateWindow"));
 		Game.Click("RateYes");
-		Assert.Equal("market://details?id=com.midevan.shootgoalfutsal", Application.LastURL);
+		Assert.Equal(Engine.FindAny("Reskiner").GetComponent<Reskiner>().rateWindowLink, Application.LastURL);
 		Assert.Equal("Level 3", Game.Text("LevelNumber"));
 		Assert.True(Game.Active("LevelWindow"));
 	}
