@@ -411,7 +411,7 @@ public class DataSaver : MonoBehaviour
     internal string GetEquipmentData()
     {
         string json = "[";
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < equipments.Count; i++)
         {
             json += "[";
             for (int j=0; j<equipments[i].Count;j++)

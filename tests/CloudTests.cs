@@ -141,6 +141,12 @@ public class CloudTests : IDisposable
 		Assert.Equal(new[] { 2, 3 }, save.equipments[0].Take(2));
 		Assert.Equal(new[] { 4, 2, 3, 41 }, new[] { save.currMission, save.currMissionCounter, save.skillLevel, save.totalShoots });
 		Assert.Equal("1234", Game.Text("CoinsText"));
+		Game.Click("StatisticsButton");
+		Assert.Equal("3/30", HomeTests.Text("StatMissions", "Value"));
+		Game.Click("Level (4)");
+		Game.Click("PlayButton");
+		Game.Wait(2);
+		Assert.True(Game.Active("Ball"));
 	}
 
 	[Fact]
