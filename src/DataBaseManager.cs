@@ -121,7 +121,7 @@ public class DataBaseManager : MonoBehaviour
 
     public void UpdateUserLevels()
     {
-        Step(TypeOfRequest.UPDATE_LEVELS, WriteLevels);
+        Step(TypeOfRequest.UPDATE_LEVELS, c => WriteLevels(c) && WriteMaxProgress(c));
     }
 
     public void UpdateUserSkill()

@@ -627,7 +627,7 @@ public class DataSaver : MonoBehaviour
         {
             result = false;
         }
-        else if (_maxLevel != _cloudSave.MaxLevel)
+        else if (GetMaxLevel() != GetCloudMaxLevel())
         {
             result = false;
         }

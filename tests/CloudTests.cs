@@ -150,6 +150,22 @@ public class CloudTests : IDisposable
 	}
 
 	[Fact]
+	public void FreshSaveEqualToTheCloudSignsInWithoutConflict()
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			Game.Start();
+			HomeTests.PlayHere(2);
+			Game.Click("PlayButton");
+			Game.Wait(1);
+			HomeTests.PlayHere(2);
+			SignIn();
+		}
+		Assert.Contains("GET_MAXPROGRESS True All loaded", events);
+		Assert.False(Game.Active("ConflictWindow"));
+	}
+
+	[Fact]
 	public void KeepingTheLocalSaveWritesItToTheCloud()
 	{
 		Conflict();
@@ -201,6 +217,7 @@ public class CloudTests : IDisposable
 		Game.Wait(3);
 		Assert.Equal(Stars(5, Game.Save.passedLevelsStars[0][4]), Row()["stars"]);
 		Assert.InRange(Game.Save.passedLevelsStars[0][4], 1, 3);
+		Assert.Equal(5, Row()["max_level"]);
 	}
 
 	[Fact]

@@ -41,7 +41,7 @@ public class HomeTests
 	}
 
 	/// <summary>The level on screen: debug goals of 100 points, every shot kicked, then Collect (or Home when lost) back Home.</summary>
-	static void PlayHere(int goals)
+	internal static void PlayHere(int goals)
 	{
 		for (int i = 0; i < goals; i++)
 			Game.Click("Goal");
