@@ -141,6 +141,28 @@ public class CloudTests : IDisposable
 		Assert.Equal(new[] { 2, 3 }, save.equipments[0].Take(2));
 		Assert.Equal(new[] { 4, 2, 3, 41 }, new[] { save.currMission, save.currMissionCounter, save.skillLevel, save.totalShoots });
 		Assert.Equal("1234", Game.Text("CoinsText"));
+		Game.Click("StatisticsButton");
+		Assert.Equal("3/30", HomeTests.Text("StatMissions", "Value"));
+		Game.Click("Level (4)");
+		Game.Click("PlayButton");
+		Game.Wait(2);
+		Assert.True(Game.Active("Ball"));
+	}
+
+	[Fact]
+	public void FreshSaveEqualToTheCloudSignsInWithoutConflict()
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			Game.Start();
+			HomeTests.PlayHere(2);
+			Game.Click("PlayButton");
+			Game.Wait(1);
+			HomeTests.PlayHere(2);
+			SignIn();
+		}
+		Assert.Contains("GET_MAXPROGRESS True All loaded", events);
+		Assert.False(Game.Active("ConflictWindow"));
 	}
 
 	[Fact]
@@ -195,6 +217,7 @@ public class CloudTests : IDisposable
 		Game.Wait(3);
 		Assert.Equal(Stars(5, Game.Save.passedLevelsStars[0][4]), Row()["stars"]);
 		Assert.InRange(Game.Save.passedLevelsStars[0][4], 1, 3);
+		Assert.Equal(5, Row()["max_level"]);
 	}
 
 	[Fact]
