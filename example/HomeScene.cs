@@ -41,16 +41,7 @@ public static class HomeScene
 		saver.lastGoalPoints = new List<int>(new int[10]);
 		Kit.Obj("LevelData").AddComponent<LevelData>();
 
-		var camera = Kit.Obj("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.AddComponent<AudioSource>();
-		var audio = camera.AddComponent<AudioDisabler>();
-		audio.MusicGroup = new AudioMixerGroup();
-		audio.MusicOnAndSoundsOn = Snapshot("MusicOnAndSoundsOn");
-		audio.MusicOnAndSoundsOff = Snapshot("MusicOnAndSoundsOff");
-		audio.MusicOffAndSoundsOn = Snapshot("MusicOffAndSoundsOn");
-		audio.MusicOffAndSoundsOff = Snapshot("MusicOffAndSoundsOff");
+		var audio = Kit.MainCamera();
 
 		var reskiner = Kit.Obj("Reskiner").AddComponent<Reskiner>();
 		reskiner.dbm = db;
@@ -87,7 +78,6 @@ public static class HomeScene
 		var oldUsers = Kit.Obj("RewardOldUsers", canvas);
 		var fireballOffer = Kit.Obj("FireballOffer", canvas);
 		var stageComplete = Kit.Obj("StageCompleteWindow", canvas, false);
-		var friends = Kit.Obj("FriendsWindow", canvas, false);
 		var tutBlocker = Kit.Picture("TutorialBlocker", canvas, false).gameObject;
 		var coinPrefab = Kit.Picture("CoinPrefab", canvas, false).gameObject.AddComponent<CoinMoveMenu>();
 
@@ -167,7 +157,7 @@ public static class HomeScene
 
 		// ---- gifts and their window, the rate window ----
 		var reward = giftWindow.AddComponent<WindowReward>();
-		Loc(Kit.Label("Title", giftWindow), "Title.Gift");
+		Kit.Localized(Kit.Label("Title", giftWindow), "Title.Gift");
 		reward.B = Kit.Label("GiftAmount", giftWindow);
 		reward.rateWindow = rateWindow;
 		reward.coinPrefab = coinPrefab;
@@ -184,7 +174,7 @@ public static class HomeScene
 		var rate = rateWindow.AddComponent<RateUsScript>();
 		rate.gameUrl = reskiner.rateWindowLink;
 		reskiner.rateScript = rate;
-		Loc(Kit.Label("Title", rateWindow), "Title.RateUs");
+		Kit.Localized(Kit.Label("Title", rateWindow), "Title.RateUs");
 		Loc(Btn("RateYes", rateWindow, rate.ClickedYes, () => rateWindow.SetActive(false), home.NextPhase), "Button.Yes");
 		Loc(Btn("RateNo", rateWindow, () => rateWindow.SetActive(false), home.NextPhase), "Button.No");
 
@@ -316,10 +306,7 @@ public static class HomeScene
 		MenuItem("PlayGamesButton", null, () => GPGSManager.Instance.Login());
 		menu.Items = menuItems.ToArray();
 
-		Loc(Kit.Label("Title", friends), "Title.Friends");
-		Loc(Btn("CloseFriends", friends, () => friends.SetActive(false)), "Button.Close");
-
-		Loc(Kit.Label("Title", settings), "Title.Settings");
+		Kit.Localized(Kit.Label("Title", settings), "Title.Settings");
 		var toggles = settings.AddComponent<SoundToggles>();
 		toggles.audioDisabler = audio;
 		Btn("MusicToggle", settings, () => toggles.Toggle(0));
@@ -328,7 +315,7 @@ public static class HomeScene
 
 		// ---- diamond shop ----
 		var shopScript = shop.AddComponent<ShopScript>();
-		Loc(Kit.Label("Title", shop), "Title.Shop");
+		Kit.Localized(Kit.Label("Title", shop), "Title.Shop");
 		shopScript.maxLivesText = Kit.Label("MaxLives", shop);
 		string[] heartButtons = { "BuyFullHearts", "BuyMaxHeart1", "BuyMaxHeart3", "BuyMaxHeart10" };
 		string[] coinButtons = { "BuyCoins10000", "BuyCoins5000", "BuyCoins14000", "BuyCoins55000" };
@@ -379,7 +366,7 @@ public static class HomeScene
 		home.tutBlocker = tutBlocker;
 		home.tutDesactivate = sideMenu;
 
-		BuildFacebookCanvas(facebookButton, friendsButton, friends);
+		BuildFacebookCanvas(facebookButton, friendsButton);
 	}
 
 	static void BuildLevels(LevelSystem levels, GameObject levelWindow)
@@ -463,8 +450,8 @@ public static class HomeScene
 				prices[i] = 300 + 200 * i;
 			gear.imagenes[t] = new CustomizationManager.Objetos { imagen = Kit.Blanks("Gear " + t, GearPerType), precio = prices };
 		}
-		gear.tempMats = Materials("Temp", 5);
-		gear.usingMats = Materials("Using", 5);
+		gear.tempMats = Kit.Named("Temp", 5, () => new Material(Shader.Find("Standard")));
+		gear.usingMats = Kit.Named("Using", 5, () => new Material(Shader.Find("Standard")));
 		gear.viewSocks = new Material(Shader.Find("Standard")) { name = "ViewSocks" };
 		gear.usingSocks = new Material(Shader.Find("Standard")) { name = "UsingSocks" };
 		gear.viewEsf = new Material(Shader.Find("Standard")) { name = "ViewSphere" };
@@ -510,7 +497,7 @@ public static class HomeScene
 		return gear;
 	}
 
-	static void BuildFacebookCanvas(GameObject logButton, Button friendsButton, GameObject friends)
+	static void BuildFacebookCanvas(GameObject logButton, Button friendsButton)
 	{
 		var canvas = Kit.Obj("FacebookCanvas");
 		var ui = canvas.AddComponent<FacebookUIController>();
@@ -531,7 +518,7 @@ public static class HomeScene
 		ui.facebookLoginStatus = Closer("FacebookLoginStatus", canvas);
 		ui.connectStatusText = Kit.Label("ConnectStatusText", ui.facebookLoginStatus);
 		Btn("FacebookStatusClose", ui.facebookLoginStatus, ui.facebookLoginStatus.GetComponent<AnimationCloser>().CloseWindow);
-		Loc(Btn("FriendsListButton", ui.facebookLoginStatus, () => friends.SetActive(true), () => FacebookManager.Instance.GetFriends()), "Title.Friends");
+		Loc(Btn("FriendsListButton", ui.facebookLoginStatus, () => FacebookManager.Instance.GetFriends()), "Title.Friends");
 
 		ui.loginGift = Closer("LoginGift", canvas);
 		ui.fireballContainer = Kit.Picture("FireballContainer", ui.loginGift).gameObject;
@@ -574,19 +561,6 @@ public static class HomeScene
 		return a;
 	}
 
-	static Material[] Materials(string name, int count)
-	{
-		var mats = new Material[count];
-		for (int i = 0; i < count; i++)
-			mats[i] = new Material(Shader.Find("Standard")) { name = name + " " + i };
-		return mats;
-	}
-
-	static AudioMixerSnapshot Snapshot(string name)
-	{
-		return new AudioMixerSnapshot { name = name };
-	}
-
 	/// <summary>A button with its onClick listeners in the inspector's order.</summary>
 	static Button Btn(string name, GameObject parent, params UnityAction[] actions)
 	{
@@ -600,11 +574,6 @@ public static class HomeScene
 	static Text Loc(Button button, string key)
 	{
 		return Kit.Localized(Kit.Label("Label", button.gameObject), key);
-	}
-
-	static Text Loc(Text text, string key)
-	{
-		return Kit.Localized(text, key);
 	}
 
 	/// <summary>A small closed window with a message and an OK button that closes it.</summary>

@@ -1,6 +1,8 @@
 // Small helpers the scene builders use to lay out objects as the Unity editor would: named objects
 // under a parent, UI parts, buttons wired to a method, animations with their clips.
+using System;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -103,9 +105,34 @@ public static class Kit
 
 	public static Sprite[] Blanks(string name, int count)
 	{
-		var sprites = new Sprite[count];
+		return Named(name, count, () => Blank(name));
+	}
+
+	/// <summary>count objects that make gives, named "name 0", "name 1", ... (blank textures, plain materials).</summary>
+	public static T[] Named<T>(string name, int count, Func<T> make) where T : UnityEngine.Object
+	{
+		var items = new T[count];
 		for (int i = 0; i < count; i++)
-			sprites[i] = Blank(name + " " + i);
-		return sprites;
+		{
+			items[i] = make();
+			items[i].name = name + " " + i;
+		}
+		return items;
+	}
+
+	/// <summary>The main camera with its music source and the AudioDisabler that picks one of the four mixer snapshots.</summary>
+	public static AudioDisabler MainCamera()
+	{
+		var camera = Obj("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<AudioSource>();
+		var audio = camera.AddComponent<AudioDisabler>();
+		audio.MusicGroup = new AudioMixerGroup();
+		audio.MusicOnAndSoundsOn = new AudioMixerSnapshot { name = "MusicOnAndSoundsOn" };
+		audio.MusicOnAndSoundsOff = new AudioMixerSnapshot { name = "MusicOnAndSoundsOff" };
+		audio.MusicOffAndSoundsOn = new AudioMixerSnapshot { name = "MusicOffAndSoundsOn" };
+		audio.MusicOffAndSoundsOff = new AudioMixerSnapshot { name = "MusicOffAndSoundsOff" };
+		return audio;
 	}
 }

@@ -5,7 +5,6 @@
 // singletons (DataSaver, MacroAdsManager, FacebookManager, FlurryUse, DataBaseManager) and the kept
 // LevelData come from Home.
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 
 public static class LevelScene
@@ -13,16 +12,7 @@ public static class LevelScene
 	public static void Build()
 	{
 		// ---- camera and sound ----
-		var cameraObject = Kit.Obj("Main Camera");
-		cameraObject.tag = "MainCamera";
-		var camera = cameraObject.AddComponent<Camera>();
-		cameraObject.AddComponent<AudioSource>();
-		var audio = cameraObject.AddComponent<AudioDisabler>();
-		audio.MusicGroup = new AudioMixerGroup();
-		audio.MusicOnAndSoundsOn = new AudioMixerSnapshot { name = "MusicOnAndSoundsOn" };
-		audio.MusicOnAndSoundsOff = new AudioMixerSnapshot { name = "MusicOnAndSoundsOff" };
-		audio.MusicOffAndSoundsOn = new AudioMixerSnapshot { name = "MusicOffAndSoundsOn" };
-		audio.MusicOffAndSoundsOff = new AudioMixerSnapshot { name = "MusicOffAndSoundsOff" };
+		var camera = Kit.MainCamera().GetComponent<Camera>();
 
 		// ---- level manager (with the level's Purchaser) and the debug level ----
 		var managerObject = Kit.Obj("LevelManager");
@@ -55,11 +45,9 @@ public static class LevelScene
 		manager.loader = loader;
 
 		var skin = Kit.Obj("PlayerSkin").AddComponent<PlayerSkinMaterial>();
-		skin.Texturez = Textures("KitTexture", 8);
-		skin.BallTexturez = Textures("BallTexture", 8);
-		skin.Materialz = new Material[4];
-		for (int i = 0; i < 4; i++)
-			skin.Materialz[i] = new Material(Shader.Find("Standard")) { name = "PlayerMaterial " + i };
+		skin.Texturez = Kit.Named("KitTexture", 8, () => new Texture2D(1, 1));
+		skin.BallTexturez = Kit.Named("BallTexture", 8, () => new Texture2D(1, 1));
+		skin.Materialz = Kit.Named("PlayerMaterial", 4, () => new Material(Shader.Find("Standard")));
 
 		// ---- pitch: ball, goal, net, keeper, stands, wall, goal-spot wall, circles ----
 		var ball = Kit.Obj("Ball");
@@ -315,13 +303,5 @@ public static class LevelScene
 		if (key != null)
 			Kit.Localized(label, key);
 		return button;
-	}
-
-	static Texture2D[] Textures(string name, int count)
-	{
-		var textures = new Texture2D[count];
-		for (int i = 0; i < count; i++)
-			textures[i] = new Texture2D(1, 1) { name = name + " " + i };
-		return textures;
 	}
 }

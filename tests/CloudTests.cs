@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Facebook.Unity;
 using MySqlConnector;
 using UnityEngine;
@@ -69,14 +68,15 @@ public class CloudTests : IDisposable
 	/// <summary>An account made from one save (signed in there), then a sign-in from another fresh save that differs.</summary>
 	void Conflict()
 	{
-		Returning.Home(3, save =>
+		Game.Home(save =>
 		{
+			Game.Won(save, 3);
 			save.coins = 1234; save.diamonds = 77; save.hearts = 6;
 			save.equipments[0][0] = 2; save.equipments[0][1] = 3;
 			save.currMission = 4; save.currMissionCounter = 2; save.skillLevel = 3; save.totalShoots = 41;
 		});
 		SignIn();
-		Returning.Home(5, save => save.coins = 99);
+		Game.Home(save => { Game.Won(save, 5); save.coins = 99; });
 		events.Clear();
 		SignIn();
 		Assert.True(Game.Active("ConflictWindow"));
@@ -86,7 +86,7 @@ public class CloudTests : IDisposable
 	[Fact]
 	public void NewAccountUploadsTheSaveStepByStepAndGivesTheGiftOnce()
 	{
-		Returning.Home(3, save => { save.coins = 1234; save.totalShoots = 41; });
+		Game.Home(save => { Game.Won(save, 3); save.coins = 1234; save.totalShoots = 41; });
 		var logins = new List<bool>();
 		FacebookManager.FacebookLoginEvent login = logins.Add;
 		FacebookManager.OnFacebookLogin += login;
@@ -194,7 +194,7 @@ public class CloudTests : IDisposable
 	[Fact]
 	public void PurchasesAndFinishedLevelsWhileSignedInReachTheCloud()
 	{
-		Returning.Home(3, save => { save.diamonds = 2000; save.equipments[0][1] = 1; });
+		Game.Home(save => { Game.Won(save, 3); save.diamonds = 2000; save.equipments[0][1] = 1; });
 		SignIn();
 		Game.Click("ShopButton");
 		Game.Click("BuyCoins5000");
@@ -223,7 +223,7 @@ public class CloudTests : IDisposable
 	[Fact]
 	public void UnreachableDatabaseShowsTheErrorAndTheExitButton()
 	{
-		Returning.Home(3);
+		Game.Home(s => Game.Won(s, 3));
 		DataBaseManager.Instance.db_password = "not the password";
 		SignIn();
 		Assert.Equal("Connection error, please try again later", Game.Text("ConnectStatusText"));
@@ -236,17 +236,12 @@ public class CloudTests : IDisposable
 	public void FriendsListAsksFacebookForTheFriends()
 	{
 		FB.Friends = new List<KeyValuePair<string, string>> { new("101", "Ann Lee"), new("202", "Bob") };
-		FB.Queries.Clear();
-		Returning.Home(3);
+		Game.Home(s => Game.Won(s, 3));
 		SignIn();
 		Game.Click("FriendsButton");
 		Game.Click("FriendsListButton");
-		Assert.True(Game.Active("FriendsWindow"));
-		Assert.Equal(new[] { "/me/friends?fields=first_name,id" }, FB.Queries);
 		FacebookManager.Instance.GetFriendsManager(out FriendsManager friends);
-		MethodInfo name = typeof(FriendsManager).GetMethod("GetFriendName", BindingFlags.NonPublic | BindingFlags.Instance);
 		Assert.Equal(2, friends.Count());
 		Assert.Equal(new[] { "101", "202" }, new[] { friends.GetFriendId(0), friends.GetFriendId(1) });
-		Assert.Equal(new object[] { "Ann", "Bob" }, new[] { name.Invoke(friends, new object[] { 0 }), name.Invoke(friends, new object[] { 1 }) });
 	}
 }

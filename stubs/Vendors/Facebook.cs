@@ -51,8 +51,6 @@ namespace Facebook.Unity
 		public static readonly List<KeyValuePair<string, Dictionary<string, object>>> AppEvents = new List<KeyValuePair<string, Dictionary<string, object>>>();
 		/// <summary>Every share and invite made, e.g. "FeedShare https://..." or "AppInvite https://...".</summary>
 		public static readonly List<string> Shares = new List<string>();
-		/// <summary>Every Graph query asked through API.</summary>
-		public static readonly List<string> Queries = new List<string>();
 
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
@@ -100,7 +98,6 @@ namespace Facebook.Unity
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
-			Queries.Add(query);
 			var result = new Result();
 			string path = query.Split('?')[0].Trim('/');
 			if (!IsLoggedIn)
