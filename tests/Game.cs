@@ -1,8 +1,11 @@
 // The tests' way into the game: each test installs it anew (a fresh save folder and settings) and
 // plays it through the host, as a user would: clicks, waits, kicks, and what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -31,6 +34,33 @@ static class Game
 		Click("AcceptButton");
 		Wait(5);
 		return folder;
+	}
+
+	/// <summary>A returning player on Home: a first start, the save edited and written as the game writes it, a start from it.</summary>
+	public static string Home(Action<DataSaver> edit, string language = null)
+	{
+		string first = Start(language);
+		edit?.Invoke(Save);
+		Save.SaveData();
+		ChestRewardController.currentStars = ChestRewardController.previousStars = 0;
+		return Start(language, f => File.Copy(Path.Combine(first, "guardado.octo"), Path.Combine(f, "guardado.octo")));
+	}
+
+	/// <summary>Stage 0's stars, level 1 first (the placeholder at index 0 is added).</summary>
+	public static void Stars(DataSaver save, params int[] stars)
+	{
+		save.passedLevelsStars[0] = new List<int> { 3 }.Concat(stars).ToList();
+	}
+
+	/// <summary>The first `passed` levels won at three stars.</summary>
+	public static void Won(DataSaver save, int passed)
+	{
+		Stars(save, Enumerable.Repeat(3, passed).ToArray());
+	}
+
+	public static string Scene()
+	{
+		return SceneManager.GetActiveScene().name;
 	}
 
 	public static void Click(string name)

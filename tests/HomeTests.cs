@@ -15,21 +15,6 @@ using Xunit;
 
 public class HomeTests
 {
-	/// <summary>A returning player on Home: a first start, the save edited and written as the game writes it, a start from it.</summary>
-	internal static string Home(Action<DataSaver> edit, string language = null)
-	{
-		string first = Game.Start(language);
-		edit?.Invoke(Game.Save);
-		Game.Save.SaveData();
-		return Game.Start(language, f => File.Copy(Path.Combine(first, "guardado.octo"), Path.Combine(f, "guardado.octo")));
-	}
-
-	/// <summary>Stage 0's stars, level 1 first (the placeholder at index 0 is added).</summary>
-	internal static void Stars(DataSaver save, params int[] stars)
-	{
-		save.passedLevelsStars[0] = new List<int> { 3 }.Concat(stars).ToList();
-	}
-
 	/// <summary>Plays a level from the map (its window may be open already), then comes back Home.</summary>
 	static void Play(int level, int goals)
 	{
@@ -55,7 +40,7 @@ public class HomeTests
 		// The results' coins land first: a Collect while they fly never leaves the level.
 		Game.Wait(5);
 		Game.Click(button);
-		Until(() => Scene() == "Home");
+		Until(() => Game.Scene() == "Home");
 		Game.Wait(1);
 	}
 
@@ -77,18 +62,13 @@ public class HomeTests
 		return Engine.FindAny(parent).transform.Find(child).GetComponent<Text>().text;
 	}
 
-	static string Scene()
-	{
-		return SceneManager.GetActiveScene().name;
-	}
-
 	[Fact]
 	public void FirstStartOpensHomeWithTheNewPlayersWalletAndWritesTheSave()
 	{
 		string folder = Game.Install();
-		Assert.Equal("GDPR", Scene());
+		Assert.Equal("GDPR", Game.Scene());
 		Game.Click("AcceptButton");
-		Assert.Equal("Home", Scene());
+		Assert.Equal("Home", Game.Scene());
 		Game.Wait(0.2f);
 		Assert.Equal(new[] { "0", "50", "10", "Full" }, new[] { "CoinsText", "DiamondsText", "LivesText", "RechargeTime" }.Select(Game.Text));
 		Assert.Equal(5f, (float)Game.Save.superShots);
@@ -103,14 +83,14 @@ public class HomeTests
 		Game.Start();
 		Engine.Reset();
 		Host.Start();
-		Assert.Equal("Home", Scene());
+		Assert.Equal("Home", Game.Scene());
 	}
 
 	[Fact]
 	public void ADamagedSaveIsReplacedAndTheTutorialLevelLoads()
 	{
 		string folder = Game.Start(null, f => File.WriteAllText(Path.Combine(f, "guardado.octo"), "not a save"));
-		Assert.Equal("Level1", Scene());
+		Assert.Equal("Level1", Game.Scene());
 		Assert.NotEqual("not a save", File.ReadAllText(Path.Combine(folder, "guardado.octo")));
 	}
 
@@ -143,6 +123,7 @@ public class HomeTests
 		Assert.Equal("MusicOffAndSoundsOn", UnityEngine.Audio.AudioMixerSnapshot.Active.name);
 		Assert.Equal(new[] { 40, 20, 3, 2, 5, 30, 6 }, new[] { save.totalShoots, save.totalGoals, save.topCornerGoals, save.poleHits, save.bestGoalStreak, save.maxDistGoal, save.superShotsDone });
 		Assert.False(File.Exists(Path.Combine(folder, "systemFileG.octo")));
+		Assert.True(File.Exists(Path.Combine(folder, "guardado.octo")));
 		Assert.True(Game.Active("OldUsersWindow"));
 		int reward = int.Parse(Game.Text("RewardText"));
 		Assert.True(reward > 0);
@@ -152,19 +133,10 @@ public class HomeTests
 		Assert.False(Game.Active("OldUsersWindow"));
 	}
 
-	/// <summary>The converted progress is written as the new save before the old file is deleted.</summary>
-	[Fact]
-	public void AConvertedOldSaveIsWrittenAsTheNewSave()
-	{
-		string folder = StartFromOldSave();
-		Assert.False(File.Exists(Path.Combine(folder, "systemFileG.octo")));
-		Assert.True(File.Exists(Path.Combine(folder, "guardado.octo")));
-	}
-
 	[Fact]
 	public void TheLevelWindowShowsTheClickedLevelPlayLoadsItAndHomeKeepsTheMapWhereItWas()
 	{
-		Home(s => Stars(s, 3, 3, 2, 1, 1, 1));
+		Game.Home(s => Game.Stars(s, 3, 3, 2, 1, 1, 1));
 		// The player has scrolled the map down to level 7.
 		Engine.FindAny("MapContent").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -777);
 		Game.Click("Level (7)");
@@ -175,27 +147,27 @@ public class HomeTests
 		Assert.Equal("1", Game.Text("Cost"));
 		Game.Click("PlayButton");
 		Game.Wait(1);
-		Assert.Equal("Level1", Scene());
+		Assert.Equal("Level1", Game.Scene());
 		Assert.Equal(7, LevelManager.LevelInt);
 		Assert.Equal(200, Engine.FindAny("LevelManager").GetComponent<LevelManager>().Req1);
 		Engine.FindAny("LevelManager").GetComponent<LevelManager>().LoadHome();
 		Game.Wait(2);
-		Assert.Equal("Home", Scene());
+		Assert.Equal("Home", Game.Scene());
 		Assert.Equal(new Vector2(0, -777), Engine.FindAny("MapContent").GetComponent<RectTransform>().anchoredPosition);
 	}
 
 	[Fact]
 	public void WithoutHeartsTheCheckpointOffersALivesResetThatRefillsThemAndReloadsHome()
 	{
-		Home(s => { Stars(s, 3, 3, 3, 3, 3, 3, 3, 0); s.hearts = 0; });
+		Game.Home(s => { Game.Stars(s, 3, 3, 3, 3, 3, 3, 3, 0); s.hearts = 0; });
 		GameObject levels = Engine.FindAny("Levels");
 		Game.Click("Level (8)");
 		Game.Click("PlayButton");
-		Assert.Equal("Home", Scene());
+		Assert.Equal("Home", Game.Scene());
 		Assert.True(Game.Active("LivesResetWindow"));
 		Game.Click("ConfirmLivesReset");
 		Game.Wait(1);
-		Assert.Equal("Home", Scene());
+		Assert.Equal("Home", Game.Scene());
 		Assert.NotSame(levels, Engine.FindAny("Levels"));
 		Assert.Equal(10f, (float)Game.Save.hearts);
 		Assert.Equal("10", Game.Text("LivesText"));
@@ -205,7 +177,7 @@ public class HomeTests
 	[Fact]
 	public void WithoutHeartsTheTutorialsLevelTwoWindowOffersTheLivesReset()
 	{
-		Home(s => s.hearts = 0);
+		Game.Home(s => s.hearts = 0);
 		Assert.Equal("Level 2", Game.Text("LevelNumber"));
 		Game.Click("PlayButton");
 		Game.Click("ConfirmLivesReset");
@@ -215,7 +187,7 @@ public class HomeTests
 	[Fact]
 	public void HeartsRechargedWhileAwayAreAddedAndTheTopBarCountsDownToTheNext()
 	{
-		Home(s => { s.hearts = 5; s.energy = new EnergyManager(RulesTests.Ago(20 * 60), 5); });
+		Game.Home(s => { s.hearts = 5; s.energy = new EnergyManager(RulesTests.Ago(20 * 60), 5); });
 		Assert.Equal(6f, (float)Game.Save.hearts);
 		Assert.Equal("6", Game.Text("LivesText"));
 		string timer = Game.Text("RechargeTime");
@@ -232,7 +204,7 @@ public class HomeTests
 	[Fact]
 	public void StarsWonFillTheChestWhichUnlocksItsGearItem()
 	{
-		Home(s => Stars(s, 3, 3, 3, 2, 2));
+		Game.Home(s => Game.Stars(s, 3, 3, 3, 2, 2));
 		Assert.Equal("8/10", Game.Text("ChestStars"));
 		Assert.Equal(0, Game.Save.equipments[1][1]);
 		Play(6, 3);
@@ -285,7 +257,7 @@ public class HomeTests
 	[Fact]
 	public void TheGearShopSellsAnUnlockedItemForCoinsAndEquipsIt()
 	{
-		Home(s => { Stars(s, 3, 3, 3); s.coins = 1000; s.equipments[0][2] = 1; s.equipments[0][4] = 1; });
+		Game.Home(s => { Game.Stars(s, 3, 3, 3); s.coins = 1000; s.equipments[0][2] = 1; s.equipments[0][4] = 1; });
 		Game.Click("GearButton");
 		Game.Click("GearItem (2)");
 		Assert.Equal("700", Game.Text("GearPrice"));
@@ -304,7 +276,7 @@ public class HomeTests
 	[Fact]
 	public void TheDiamondShopRefusesFullHeartsAndShortDiamondsAndSellsAFullRefill()
 	{
-		Home(s => Stars(s, 3, 3, 3));
+		Game.Home(s => Game.Stars(s, 3, 3, 3));
 		Flurry.Events.Clear();
 		Game.Click("ShopButton");
 		Assert.Equal("10", Game.Text("MaxLives"));
@@ -326,7 +298,7 @@ public class HomeTests
 	[Fact]
 	public void AnInAppPurchasePaysOnlyWhenTheStoreLetsItThrough()
 	{
-		Home(s => Stars(s, 3, 3, 3));
+		Game.Home(s => Game.Stars(s, 3, 3, 3));
 		Flurry.Events.Clear();
 		UnityEngine.Purchasing.UnityPurchasing.Purchases.Clear();
 		Game.Click("ShopButton");
@@ -347,7 +319,7 @@ public class HomeTests
 	[Fact]
 	public void AfterAnAllowedPurchaseTheNextStartShowsNoAd()
 	{
-		string folder = Home(s => Stars(s, 3, 3, 3));
+		string folder = Game.Home(s => Game.Stars(s, 3, 3, 3));
 		UnityEngine.Purchasing.UnityPurchasing.AllowNextPurchase();
 		Game.Click("ShopButton");
 		Game.Click("BuyDiamonds1000");
@@ -359,7 +331,7 @@ public class HomeTests
 	[Fact]
 	public void TheBottomWindowShowsTravelsMissionsAndStatistics()
 	{
-		Home(s => { Stars(s, 3, 2, 1, 0); s.currMission = 3; s.currMissionCounter = 9; s.totalShoots = 20; s.totalGoals = 7; });
+		Game.Home(s => { Game.Stars(s, 3, 2, 1, 0); s.currMission = 3; s.currMissionCounter = 9; s.totalShoots = 20; s.totalGoals = 7; });
 		Game.Click("TravelsButton");
 		Assert.Equal("Travels", Text("BotWindow", "Title"));
 		Assert.True(Game.Active("TravelsPage"));
@@ -388,7 +360,7 @@ public class HomeTests
 	[Fact]
 	public void TheTravelsPageCountsTheLastLevelsStarsAndTheNextStageWaitsForTheFirstCup()
 	{
-		Home(s => Stars(s, Enumerable.Repeat(3, 11).ToArray()));
+		Game.Home(s => Game.Stars(s, Enumerable.Repeat(3, 11).ToArray()));
 		Game.Click("TravelsButton");
 		Assert.Equal(new[] { "0/1", "33/36" }, new[] { "Cups", "Stars" }.Select(t => Text("Stage (1)", "Unlocked/" + t)));
 		Assert.False(Button("GoToStage (2)").interactable);
@@ -397,12 +369,12 @@ public class HomeTests
 	[Fact]
 	public void AStageUnlockedByTwelveLevelsCanBeTravelledTo()
 	{
-		Home(s => Stars(s, Enumerable.Repeat(3, 12).ToArray()));
+		Game.Home(s => Game.Stars(s, Enumerable.Repeat(3, 12).ToArray()));
 		Game.Click("TravelsButton");
 		Assert.False(Button("GoToStage (3)").interactable);
 		Game.Click("GoToStage (2)");
 		Game.Wait(2);
-		Assert.Equal("Home", Scene());
+		Assert.Equal("Home", Game.Scene());
 		Assert.Equal(1, Game.Save.currentStage);
 		Assert.Equal(new[] { 3 }, Game.Save.passedLevelsStars[1]);
 		Assert.True(Button("Level (1)").interactable);
@@ -412,7 +384,7 @@ public class HomeTests
 	[Fact]
 	public void TheMenuTogglesMusicAndSoundsThroughTheMixerSnapshots()
 	{
-		string folder = Home(s => Stars(s, 3, 3, 3));
+		string folder = Game.Home(s => Game.Stars(s, 3, 3, 3));
 		Assert.Equal("MusicOnAndSoundsOn", UnityEngine.Audio.AudioMixerSnapshot.Active.name);
 		Game.Click("MenuButton");
 		Game.Click("SettingsButton");
@@ -431,7 +403,7 @@ public class HomeTests
 	[Fact]
 	public void ShareAndInviteGoThroughFacebook()
 	{
-		Home(s => Stars(s, 3, 3, 3));
+		Game.Home(s => Game.Stars(s, 3, 3, 3));
 		Facebook.Unity.FB.Shares.Clear();
 		Facebook.Unity.FB.AppEvents.Clear();
 		Game.Click("MenuButton");
@@ -444,7 +416,7 @@ public class HomeTests
 	[Fact]
 	public void PlayGamesSignsInThenReportsThePicture()
 	{
-		Home(s => Stars(s, 3, 3, 3));
+		Game.Home(s => Game.Stars(s, 3, 3, 3));
 		var heard = new List<string>();
 		Action<bool> login = ok => heard.Add("login " + ok);
 		Action picture = () => heard.Add("picture");
@@ -470,7 +442,7 @@ public class HomeTests
 	public void AnInterstitialShowsOnStartAndTheBannerLiftsTheBottomBarOnce()
 	{
 		GoogleMobileAds.Api.MobileAds.ShownAds.Clear();
-		Home(s => Stars(s, 3, 3, 3));
+		Game.Home(s => Game.Stars(s, 3, 3, 3));
 		Assert.Equal(new[] { "banner", "interstitial" }, GoogleMobileAds.Api.MobileAds.ShownAds.Distinct());
 		RectTransform bar = Engine.FindAny("BottomBar").GetComponent<RectTransform>();
 		Assert.Equal(50f, bar.anchoredPosition.y);
@@ -481,7 +453,7 @@ public class HomeTests
 	[Fact]
 	public void SharingTheOutfitCapturesTheScreenForAndroidsShareSheetAndRestoresTheShop()
 	{
-		string folder = Home(s => Stars(s, 3, 3, 3));
+		string folder = Game.Home(s => Game.Stars(s, 3, 3, 3));
 		AndroidJavaObject.Calls.Clear();
 		Game.Click("GearButton");
 		Game.Click("ShareOutfit");
@@ -503,7 +475,7 @@ public class HomeTests
 		Environment.SetEnvironmentVariable("FB_USER_ID", "9" + DateTime.UtcNow.Ticks);
 		try
 		{
-			Home(s => Stars(s, 3, 3, 3), "Spanish");
+			Game.Home(s => Game.Stars(s, 3, 3, 3), "Spanish");
 			Assert.Equal("Lleno", Game.Text("RechargeTime"));
 			Game.Click("Level (4)");
 			Assert.Equal(new[] { "Círculos", "Nivel 4", "Jugar" }, new[] { Game.Text("ModeTitle"), Game.Text("LevelNumber"), Text("PlayButton", "Label") });

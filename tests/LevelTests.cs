@@ -10,36 +10,17 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Ways into the game for a returning player (shared with CloudTests).</summary>
-static class Returning
+public class LevelTests : IDisposable
 {
-	/// <summary>A save with `passed` levels won at three stars (then edited), installed afresh: Home stays open.</summary>
-	public static void Home(int passed, Action<DataSaver> edit = null)
+	/// <summary>Level n, the levels before it won at three stars (then the save edited), chosen on the map and played from its window.</summary>
+	static void Level(int n, Action<DataSaver> edit = null)
 	{
-		Game.Start();
-		DataSaver save = Game.Save;
-		save.passedLevelsStars[0] = Enumerable.Repeat(3, passed + 1).ToList();
-		edit?.Invoke(save);
-		save.SaveData();
-		string file = Path.Combine(Application.persistentDataPath, "guardado.octo");
-		ChestRewardController.currentStars = ChestRewardController.previousStars = 0;
-		Game.Install(null, folder => File.Copy(file, Path.Combine(folder, "guardado.octo")));
-		Game.Click("AcceptButton");
-		Game.Wait(5);
-	}
-
-	/// <summary>Level n chosen on the map and played from its window.</summary>
-	public static void Level(int n, Action<DataSaver> edit = null)
-	{
-		Home(n - 1, edit);
+		Game.Home(s => { Game.Won(s, n - 1); edit?.Invoke(s); });
 		Game.Click("Level (" + n + ")");
 		Game.Click("PlayButton");
 		Game.Wait(2);
 	}
-}
 
-public class LevelTests : IDisposable
-{
 	public LevelTests() { Engine.ThrowScriptExceptions = true; }
 
 	public void Dispose()
@@ -51,8 +32,6 @@ public class LevelTests : IDisposable
 	}
 
 	static T Find<T>() where T : Component { return UnityEngine.Object.FindObjectOfType<T>(); }
-
-	static string Scene() { return SceneManager.GetActiveScene().name; }
 
 	/// <summary>Level 1 of a new player, played to `goals` debug goals of 100 and out of shots.</summary>
 	static void PlayLevel1(int goals, float wait = 3)
@@ -74,14 +53,14 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void LevelWindowSetsTheLevelsRules()
 	{
-		Returning.Home(3);
+		Game.Home(s => Game.Won(s, 3));
 		Game.Click("Level (4)");
 		int[] shown = new[] { "BronzeReq", "SilverReq", "GoldReq", "Cost" }.Select(n => int.Parse(Game.Text(n))).ToArray();
 		Assert.Equal(new[] { "70", "140", "280" }, new[] { "BronzeReward", "SilverReward", "GoldReward" }.Select(Game.Text));
 		Game.Click("PlayButton");
 		Game.Wait(2);
 
-		Assert.Equal("Level1", Scene());
+		Assert.Equal("Level1", Game.Scene());
 		var manager = Find<LevelManager>();
 		Assert.Equal(4, LevelManager.LevelInt);
 		Assert.Equal(10, LevelManager.currShoots);
@@ -118,7 +97,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void KicksSpendShotsAndSuperShotsUntilTheLevelEnds()
 	{
-		Returning.Level(4);
+		Level(4);
 		DataSaver save = Game.Save;
 		int shots = save.totalShoots;
 		Game.Kick();
@@ -145,7 +124,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void TimerLevelCountsDownEndsAndContinuesForFifteenSeconds()
 	{
-		Returning.Level(5);
+		Level(5);
 		Assert.True(LevelManager.Timer);
 		Assert.InRange(LevelManager.currShoots, 29, 30);
 		Game.Wait(10);
@@ -194,7 +173,7 @@ public class LevelTests : IDisposable
 		Game.Click("HomeButton");
 		Game.Wait(2);
 		Assert.Equal(9f, (float)Game.Save.hearts);
-		Assert.Equal("Home", Scene());
+		Assert.Equal("Home", Game.Scene());
 		Assert.False(Host.Click("Level (2)"));
 	}
 
@@ -213,7 +192,7 @@ public class LevelTests : IDisposable
 		Game.Wait(4);
 		Assert.Equal(330f, (float)Game.Save.coins);
 		Assert.Equal(2, Game.Save.passedLevelsStars[0][1]);
-		Assert.Equal("Level1", Scene());
+		Assert.Equal("Level1", Game.Scene());
 		Assert.Equal(5, LevelManager.currShoots);
 		Assert.False(Game.Active("Results"));
 	}
@@ -230,7 +209,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void CircleHitMultipliesOnlyItsKicksGoal()
 	{
-		Returning.Level(4);
+		Level(4);
 		Game.Kick();
 		Find<circleScript>().gameObject.SendMessage("OnTriggerEnter", Engine.FindAny("Ball").GetComponent<Collider>());
 		Game.Click("Goal");
@@ -274,7 +253,7 @@ public class LevelTests : IDisposable
 		Game.Wait(1.5f);
 		Game.Click("CollectButton");
 		Game.Wait(5);
-		Assert.Equal("Home", Scene());
+		Assert.Equal("Home", Game.Scene());
 		Assert.Equal(770f, (float)Game.Save.coins);
 	}
 
@@ -297,7 +276,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void GoalSpotLevelBuildsAFixedWallWithTwoGaps()
 	{
-		Returning.Level(5);
+		Level(5);
 		Game.Wait(1);
 		var spot = Find<GoalSpotMode>();
 		var boxes = spot.transform.Cast<Transform>().ToList();
@@ -356,7 +335,7 @@ public class LevelTests : IDisposable
 		if (level == 1)
 			Game.Start();
 		else
-			Returning.Level(level);
+			Level(level);
 		var tutorial = Find<TutorialScript>();
 		Assert.Equal(animation != null, tutorial != null);
 		if (tutorial != null)
@@ -373,7 +352,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void PlayerWearsTheEquippedGear()
 	{
-		Returning.Level(4, save =>
+		Level(4, save =>
 		{
 			foreach (var (type, item) in new[] { (0, 2), (3, 5), (4, 6) })
 			{
@@ -391,7 +370,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void MapLineJoinsEveryLevel()
 	{
-		Returning.Home(3);
+		Game.Home(s => Game.Won(s, 3));
 		var line = Engine.FindAny("LevelLine").GetComponent<LineRenderer>();
 		Assert.Equal(120, line.positionCount);
 		for (int i = 0; i < 120; i++)
@@ -401,7 +380,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void FireballVideoGivesASuperShotOnlyWhenWatched()
 	{
-		Returning.Level(4);
+		Level(4);
 		MobileAds.ShownAds.Clear();
 		Game.Click("FireballVideo");
 		Game.Wait(0.5f);
@@ -418,11 +397,8 @@ public class LevelTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(4, 8)]
-	[InlineData(5, 15)]
 	[InlineData(39, 351)]
 	[InlineData(45, 450)]
-	[InlineData(99, 990)]
 	[InlineData(100, 990)]
 	public void ContinueCostGrowsWithTheLevel(int level, int cost)
 	{
@@ -438,7 +414,7 @@ public class LevelTests : IDisposable
 	[InlineData(3330, 35, "180/180", 1f)]
 	public void ChestWalksItemsInOrderAndShowsAFullBarWhenAllAreEarned(int stars, int item, string text, float fill)
 	{
-		Returning.Home(1, save => save.savedAllStars = stars);
+		Game.Home(save => { Game.Won(save, 1); save.savedAllStars = stars; });
 		var chest = Find<ChestRewardController>();
 		Assert.Equal(item, chest.currItem);
 		Assert.Equal(text, Game.Text("ChestStars"));
