@@ -7,7 +7,6 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Analytics;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -360,7 +359,7 @@ public class HomeTests
 	[Fact]
 	public void TheTravelsPageCountsTheLastLevelsStarsAndTheNextStageWaitsForTheFirstCup()
 	{
-		Game.Home(s => Game.Stars(s, Enumerable.Repeat(3, 11).ToArray()));
+		Game.Home(s => Game.Won(s, 11));
 		Game.Click("TravelsButton");
 		Assert.Equal(new[] { "0/1", "33/36" }, new[] { "Cups", "Stars" }.Select(t => Text("Stage (1)", "Unlocked/" + t)));
 		Assert.False(Button("GoToStage (2)").interactable);
@@ -369,7 +368,7 @@ public class HomeTests
 	[Fact]
 	public void AStageUnlockedByTwelveLevelsCanBeTravelledTo()
 	{
-		Game.Home(s => Game.Stars(s, Enumerable.Repeat(3, 12).ToArray()));
+		Game.Home(s => Game.Won(s, 12));
 		Game.Click("TravelsButton");
 		Assert.False(Button("GoToStage (3)").interactable);
 		Game.Click("GoToStage (2)");

@@ -2,11 +2,9 @@
 // goal-spot wall, net, tutorial, gear skins, map line, fireball video) and the rules they rest on.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
