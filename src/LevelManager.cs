@@ -115,15 +115,15 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	void EndLevel () {
-		// Index 0 of the stage's list is a placeholder, so level n is at index n; a better result is
-		// kept, a worse one never lowers it, and a lost new level is not added (that would unlock the next).
+		// Index 0 of the stage's list is a placeholder, so level n is at index n; a new level is added
+		// (a lost one with 0 stars), a better result is kept and a worse one never lowers it.
 		List<int> stars = DataSaver.instance.passedLevelsStars[DataSaver.instance.currentStage];
 		int best = 0;
 		if (LevelInt < stars.Count) {
 			best = stars[LevelInt];
 			if (trophyInt > best)
 				stars[LevelInt] = trophyInt;
-		} else if (trophyInt > 0 && LevelInt == stars.Count) {
+		} else if (LevelInt == stars.Count) {
 			stars.Add(trophyInt);
 		}
 		ChestRewardController.currentStars = trophyInt;

@@ -143,7 +143,7 @@ public class LevelTests : IDisposable
 	}
 
 	[Fact]
-	public void ContinueOfferPaysDiamondsOpensTheShopOrLosesTheLevel()
+	public void ContinueOfferPaysDiamondsOpensTheShopOrLosesTheLevelThatTheTutorialFollowsWithLevel2()
 	{
 		PlayLevel1(0);
 		Assert.True(Game.Active("ContinueWindow"));
@@ -172,7 +172,24 @@ public class LevelTests : IDisposable
 		Game.Wait(2);
 		Assert.Equal(9f, (float)Game.Save.hearts);
 		Assert.Equal("Home", Game.Scene());
-		Assert.False(Host.Click("Level (2)"));
+
+		// The lost level 1 stays in the list with 0 stars, so the tutorial opens level 2, whose win is kept.
+		Game.Wait(6);
+		Assert.Equal("Level 2", Game.Text("LevelNumber"));
+		Game.Click("PlayButton");
+		Game.Wait(3);
+		for (int i = 0; i < 5; i++)
+		{
+			Game.Kick();
+			Game.Click("Goal");
+		}
+		Game.Wait(12);
+		Game.Click("RouletteCollect");
+		Game.Wait(6);
+		Game.Click("CollectButton");
+		Game.Wait(8);
+		Assert.Equal(new[] { 3, 0, 3 }, Game.Save.passedLevelsStars[0]);
+		Assert.True(Host.Click("Level (3)"));
 	}
 
 	[Fact]
