@@ -177,17 +177,8 @@ public class LevelTests : IDisposable
 		Game.Wait(6);
 		Assert.Equal("Level 2", Game.Text("LevelNumber"));
 		Game.Click("PlayButton");
-		Game.Wait(3);
-		for (int i = 0; i < 5; i++)
-		{
-			Game.Kick();
-			Game.Click("Goal");
-		}
-		Game.Wait(12);
-		Game.Click("RouletteCollect");
-		Game.Wait(6);
-		Game.Click("CollectButton");
-		Game.Wait(8);
+		Game.Wait(1);
+		HomeTests.PlayHere(3);
 		Assert.Equal(new[] { 3, 0, 3 }, Game.Save.passedLevelsStars[0]);
 		Assert.True(Host.Click("Level (3)"));
 	}
