@@ -303,9 +303,9 @@ public class AfterGameScript : MonoBehaviour
 				coinToTarget.audioSource = sources[i % 2];
 				yield return new WaitForSeconds(0.05f);
 				Debug.Log("GotHere");
-				// Whole coins are banked while the balance allows; rounding means the remainder
-				// can differ from rewPerCoin.
-				if (totalRecivedCoins >= rewPerCoin)
+				// Whole coins are banked while the balance allows, the eleventh coin aside; rounding
+				// means the remainder can differ from rewPerCoin.
+				if (totalRecivedCoins >= rewPerCoin && i < 10)
 				{
 					coinToTarget.addValue = delegate
 					{
@@ -361,7 +361,7 @@ public class AfterGameScript : MonoBehaviour
 							}
 						}
 					}
-					else
+					else if (i == 10)
 					{
 						Debug.Log("GotHere2");
 						if (home)

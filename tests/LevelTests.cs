@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -210,6 +212,28 @@ public class LevelTests : IDisposable
 		Game.Click("CollectButton");
 		Game.Wait(5);
 		Assert.Equal("165", Game.Text("CoinsText"));
+	}
+
+	[Theory]
+	[InlineData(14)] // a share of 1.4 pays 1 a coin: ten coins leave 4 for the eleventh
+	[InlineData(16)] // a share of 1.6 pays 2 a coin: the balance is spent by the eighth
+	public void CollectOfASmallRewardPaysItAllAndLeavesOnce(int reward)
+	{
+		Game.Start();
+		Find<LevelManager>().Rew1 = reward;
+		Game.Click("Goal");
+		Game.Kick(5);
+		Game.Wait(6);
+		Assert.Equal(reward.ToString(), Game.Text("TotalCoins"));
+		int homes = 0;
+		UnityAction<Scene, LoadSceneMode> count = (scene, mode) => homes++;
+		SceneManager.sceneLoaded += count;
+		Game.Click("CollectButton");
+		Game.Wait(6);
+		SceneManager.sceneLoaded -= count;
+		Assert.Equal("Home", Game.Scene());
+		Assert.Equal(1, homes);
+		Assert.Equal((float)reward, (float)Game.Save.coins);
 	}
 
 	[Fact]
