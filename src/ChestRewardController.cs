@@ -228,9 +228,12 @@ public class ChestRewardController : MonoBehaviour
             }
         }
 
+        // Once every item is earned the last one stays shown, with a full bar, as CheckStars
+        // shows it.
+        int shown = currItem == items.Length ? items[--currItem].starsReq : 0;
 
-        starsText.text = 0 + "/" + items[currItem].starsReq;
-        starsBar.fillAmount = 0f / items[currItem].starsReq;
+        starsText.text = shown + "/" + items[currItem].starsReq;
+        starsBar.fillAmount = (float)shown / items[currItem].starsReq;
 
         GetComponent<Animation>().Play("ChestCollect");
         StartCoroutine(WaitForCollect());

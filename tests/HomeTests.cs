@@ -221,6 +221,21 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void TheChestsLastItemIsCollectedAndTheHomeFlowGoesOn()
+	{
+		// Three stars short of every item's requirement (5 + 10 + ... + 180).
+		Game.Home(s => { Game.Stars(s, 3); s.savedAllStars = 3327; s.currMissionCounter = 10; });
+		Play(2, 3);
+		Assert.Equal("177/180", Game.Text("ChestStars"));
+		Until(() => Game.Save.equipments[3][9] == 1);
+		Game.Click("CollectChest");
+		Assert.Equal("180/180", Game.Text("ChestStars"));
+		Assert.Equal(1f, Engine.FindAny("ChestBar").GetComponent<Image>().fillAmount);
+		Game.Wait(2);
+		Assert.True(Game.Active("MissionsPage"));
+	}
+
+	[Fact]
 	public void BackFromLevelTwoHomeRunsChestMissionsGiftRateAndNextLevelInTurn()
 	{
 		Game.Start();
