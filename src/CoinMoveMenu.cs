@@ -34,7 +34,7 @@ public class CoinMoveMenu : MonoBehaviour {
 		//main movement of coin
 		if (reached0) {
 			transform.position = Vector3.MoveTowards(transform.position, Target.position, (speed + 30) * Time.deltaTime);
-			transform.localScale = Vector3.MoveTowards(transform.localScale, Target.localScale * 0.2f, (speed - 26) * Time.deltaTime);
+			transform.localScale = Vector3.MoveTowards(transform.localScale, Target.localScale * 0.2f, (speed + 26) * Time.deltaTime);
 		}
 
 		//reached end

@@ -259,7 +259,14 @@ public class HomeTests
 		float coins = Game.Save.coins;
 		Game.Click("GiftCollect");
 		Engine.FindAny("GiftWindow").GetComponent<WindowReward>().Collect();
-		Game.Wait(5);
+		// The flying coins shrink toward the top bar's coin; none grows past its start size.
+		float largest = 0;
+		for (int i = 0; i < 50; i++)
+		{
+			Game.Wait(Host.FrameTime);
+			largest = Engine.AllObjects.Where(o => o.activeInHierarchy && o.GetComponent<CoinMoveMenu>() != null).Select(o => o.transform.localScale.x).Append(largest).Max();
+		}
+		Assert.InRange(largest, 0.1f, 1f);
 		Assert.Equal(coins + 300, (float)Game.Save.coins);
 		Assert.True(Game.Active("RateWindow"));
 		Game.Click("RateYes");
