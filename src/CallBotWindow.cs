@@ -52,7 +52,7 @@ public class CallBotWindow : MonoBehaviour
 		}
 		// Opening first cancels any pending close from BotWindowScript before activating the
 		// window.
-		if (!WindowOn)
+		if (!WindowOn && ClickedContent < 5)
 		{
 			BotWindow.GetComponent<Animation>().Play();
 			BotWindow.GetComponent<BotWindowScript>().StopIt();

@@ -373,6 +373,8 @@ public class HomeTests
 		Game.Click("StatisticsButton");
 		Assert.Equal("Statistics", Text("BotWindow", "Title"));
 		Assert.Equal(new[] { "20", "7", "35%", "3/30", "3/120" }, new[] { Text("StatShots", "Value"), Text("StatGoals", "Value"), Text("StatGoals", "Percent"), Text("StatMissions", "Value"), Text("StatLevels", "Value") });
+		// A second tap on close while the window slides out does not bring it back.
+		Game.Click("CloseBotWindow");
 		Game.Click("CloseBotWindow");
 		Game.Wait(1);
 		Assert.False(Game.Active("BotWindow"));
