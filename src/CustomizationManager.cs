@@ -179,8 +179,7 @@ public class CustomizationManager : MonoBehaviour
 
 		content.GetChild(maxEquips - 1).gameObject.SetActive(false);
 
-		currentGear[itemType] = GetUsingIndex(itemType);
-		SelectEquip(currentGear[itemType]);
+		SelectEquip(GetUsingIndex(itemType));
 
         CheckLocks();
         CheckSelected();
@@ -325,8 +324,7 @@ public class CustomizationManager : MonoBehaviour
 
     void CheckSelected()
     {
-        // The last item of the category is skipped here.
-        int listSize = imagenes[selectedItemType].imagen.Length - 1;
+        int listSize = imagenes[selectedItemType].imagen.Length;
 
         for (int i = 0; i < listSize; i++)
         {
@@ -356,6 +354,7 @@ public class CustomizationManager : MonoBehaviour
             TopBarControl.UpdateTopBar();
 
             SetUsingIndex(selectedItemNumber);
+            currentGear[selectedItemType] = selectedItemNumber;
             SelectItemsType(selectedItemType);
 
             DataSaver.instance.SaveData();

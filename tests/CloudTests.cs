@@ -194,8 +194,16 @@ public class CloudTests : IDisposable
 	[Fact]
 	public void PurchasesAndFinishedLevelsWhileSignedInReachTheCloud()
 	{
-		Game.Home(save => { Game.Won(save, 3); save.diamonds = 2000; save.equipments[0][1] = 1; });
+		Game.Home(save => { Game.Won(save, 3); save.diamonds = 2000; save.equipments[0][1] = 1; save.equipments[0][2] = 2; });
 		SignIn();
+		// An owned item equipped, another category looked at, the shop closed: the change is sent.
+		Game.Click("GearButton");
+		Game.Click("GearItem (2)");
+		Game.Click("GearCategory (1)");
+		Game.Click("GearCategory (0)");
+		Game.Click("CloseGearShop");
+		Assert.StartsWith("[[\"2\",\"1\",\"3\"", (string)Row()["equipment"]);
+
 		Game.Click("ShopButton");
 		Game.Click("BuyCoins5000");
 		Assert.Equal(new object[] { 5000, 800 }, new[] { Row()["coins"], Row()["diamonds"] });
@@ -205,7 +213,7 @@ public class CloudTests : IDisposable
 		Game.Click("GearItem (1)");
 		Game.Click("GearBuy");
 		Assert.Equal(4500, Row()["coins"]);
-		Assert.StartsWith("[[\"2\",\"3\"", (string)Row()["equipment"]);
+		Assert.StartsWith("[[\"2\",\"3\",\"2\"", (string)Row()["equipment"]);
 
 		Game.Click("Level (4)");
 		Game.Click("PlayButton");
