@@ -21,9 +21,9 @@ public class FreeFireBalls : MonoBehaviour
 	{
 		if (!this.ingame)
 		{
-			// The count is capped at MaxTimes, so the offer only plays on the visit that reaches
+			// The count stops one past MaxTimes, so the offer only plays on the visit that reaches
 			// it, not again afterwards.
-			if (FreeFireBalls.TimesCameHome < this.MaxTimes)
+			if (FreeFireBalls.TimesCameHome <= this.MaxTimes)
 			{
 				FreeFireBalls.TimesCameHome++;
 			}

@@ -78,7 +78,7 @@ public class GoalSpotMode : MonoBehaviour
 			{
 				// Boxes are centred on this object's x with spacing 0.8, e.g. Boxes 10, x 0, j 0
 				// gives -4.0. The row y starts at 0.4 and rises by 0.8.
-				GameObject box = Object.Instantiate<GameObject>(this.prefab, new Vector3(((float)j + (float)base.transform.position.x - (float)(this.Boxes / 2)) * 0.8f, 0.4f + 0.8f * (float)i, base.transform.position.z), Quaternion.identity);
+				GameObject box = Object.Instantiate<GameObject>(this.prefab, new Vector3(((float)j - (float)(this.Boxes / 2)) * 0.8f + (float)base.transform.position.x, 0.4f + 0.8f * (float)i, base.transform.position.z), Quaternion.identity);
 				box.transform.localScale = new Vector3(0.8f, 0.8f, 0.2f);
 				box.GetComponent<Rigidbody>().mass = 99999f;
 				box.GetComponent<BoxScript>().GroundObject = true;

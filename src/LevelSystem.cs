@@ -579,7 +579,7 @@ public class LevelSystem : MonoBehaviour {
 
 			}
 
-			if (settings.skillLevel >= 9)
+			if (DataSaver.instance.skillLevel <= 9)
 			{
 				settings.skillLevel = DataSaver.instance.skillLevel;
 			}

@@ -252,6 +252,7 @@ public class RouletteScript : MonoBehaviour {
 			MyDiamond.GetComponent<DiamondMove> ().audioSource = audioSource [soundsMade % 2];
 			BigRew -= Mathf.RoundToInt (RewToGive);
 			BigRewText.text = "" + BigRew;
+			soundsMade++;
 			yield return new WaitForSeconds (0.01f);
 		} while (BigRew > 0);
 		BigRew = 0;
