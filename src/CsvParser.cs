@@ -54,8 +54,8 @@ public class CsvRow : IEnumerable<string>
         bool separateFlag = false;
         foreach (string item in items)
         {
-            itemString += item;
             if (separateFlag) { itemString += separator; }
+            itemString += item;
             if (!separateFlag && item.StartsWith("\"")) 
             {
                 separateFlag = true;

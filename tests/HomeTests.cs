@@ -519,5 +519,6 @@ public class HomeTests
 		Assert.Equal("No.Such.Key", Localization.GetString("Spanish", "No.Such.Key"));
 		Assert.Equal("Error de conexión, inténtalo más tarde", Localization.GetString("Spanish", "Loading.Error"));
 		Assert.Equal(new[] { "a", "b, c", "d" }, new CsvRow("a,\"b, c\",d"));
+		Assert.Equal(new[] { "a", "b; c", "d" }, new CsvRow("a;\"b; c\";d", ';'));
 	}
 }
