@@ -302,10 +302,8 @@ public class DataBaseManager : MonoBehaviour
         DataSaver data = DataSaver.instance;
         for (int world = 0; world < data.passedLevelsStars.Count; world++)
         {
-            // GetLevelProgressData gives "]" for a world without levels.
-            string stars = data.passedLevelsStars[world].Count == 0 ? "[]" : data.GetLevelProgressData(world);
             Command(c, "INSERT INTO levels (user_id, world, stars) VALUES (@id, @world, @stars) ON DUPLICATE KEY UPDATE stars = VALUES(stars)",
-                "@id", UserId(), "@world", world, "@stars", stars).ExecuteNonQuery();
+                "@id", UserId(), "@world", world, "@stars", data.GetLevelProgressData(world)).ExecuteNonQuery();
         }
         return true;
     }

@@ -433,7 +433,7 @@ public class DataSaver : MonoBehaviour
         {
             json += "\"" + passedLevelsStars[world][j] + "\",";
         }
-        json = json.Remove(json.Length - 1, 1);
+        json = json.TrimEnd(',');
         json += "]";
         return json;
     }

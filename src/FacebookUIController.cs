@@ -222,14 +222,17 @@ public class FacebookUIController : MonoBehaviour
                     }
                     break;
                 }
-            // A failed level fetch shows no error and leaves the exit button hidden.
             case DataBaseManager.TypeOfRequest.GET_LEVELS://Step4
                 {
                     if(success)
                     {
                         text.text = Localization.GetString(language, "Loading.RetrieveMissions");
                     }
- 
+                    else
+                    {
+                        text.text = Localization.GetString(language, "Loading.Error");
+                        exitButton.SetActive(true);
+                    }
                     break;
                 }
             case DataBaseManager.TypeOfRequest.GET_MISSION:
@@ -303,7 +306,7 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if (success)
                     {
-                        text.text = Localization.GetString(language, "Loading.SetLevels");
+                        text.text = Localization.GetString(language, "Loading.SetMission");
                     }
                     else
                     {

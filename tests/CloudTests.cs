@@ -45,15 +45,23 @@ public class CloudTests : IDisposable
 		Game.Wait(2);
 	}
 
-	/// <summary>The stored user row (column → value) and its first world's stars, as the Home scene's settings reach them.</summary>
-	Dictionary<string, object> Row()
+	/// <summary>A command on this test's user (@fb), on the database the Home scene's settings reach.</summary>
+	MySqlCommand Sql(string text)
 	{
 		string Setting(string name) => Environment.GetEnvironmentVariable(name) is string v && v != "" ? v : name == "DB_HOST" ? "localhost" : "football";
 		var builder = new MySqlConnectionStringBuilder { Server = Setting("DB_HOST"), UserID = Setting("DB_USER"), Password = Setting("DB_PASSWORD"), Database = Setting("DB_NAME") };
-		using var connection = new MySqlConnection(builder.ConnectionString);
+		var connection = new MySqlConnection(builder.ConnectionString);
 		connection.Open();
-		var command = new MySqlCommand("SELECT u.*, l.stars FROM users u LEFT JOIN levels l ON l.user_id = u.id AND l.world = 0 WHERE u.facebook_id = @fb", connection);
+		var command = new MySqlCommand(text, connection);
 		command.Parameters.AddWithValue("@fb", fbId);
+		return command;
+	}
+
+	/// <summary>The stored user row (column → value) and its first world's stars.</summary>
+	Dictionary<string, object> Row()
+	{
+		using var command = Sql("SELECT u.*, l.stars FROM users u LEFT JOIN levels l ON l.user_id = u.id AND l.world = 0 WHERE u.facebook_id = @fb");
+		using var connection = command.Connection;
 		using var reader = command.ExecuteReader();
 		if (!reader.Read())
 			return null;
@@ -97,7 +105,7 @@ public class CloudTests : IDisposable
 			{
 				"GET_ID False Creating your account...", "SET_ID True Saving your data...",
 				"SET_USERDATA True Saving your equipment...", "SET_EQUIPMENT True Saving your levels...",
-				"SET_LEVELS True Saving your levels...", "SET_MISSION True Saving your skill...",
+				"SET_LEVELS True Saving your missions...", "SET_MISSION True Saving your skill...",
 				"SET_SKILL True Saving your statistics...", "SET_STATS True Saving your progress...",
 				"SET_MAXPROGRESS True Saving your progress...",
 			}, events);
@@ -238,6 +246,21 @@ public class CloudTests : IDisposable
 		Assert.True(Game.Active("FacebookExitButton"));
 		Assert.False(Game.Active("LoginGift"));
 		Assert.Null(Row());
+	}
+
+	[Fact]
+	public void AFailedLevelFetchShowsTheErrorAndTheExitButton()
+	{
+		Game.Home(s => Game.Won(s, 3));
+		SignIn();
+		using (var command = Sql("UPDATE levels l JOIN users u ON u.id = l.user_id SET l.stars = ']' WHERE u.facebook_id = @fb"))
+		using (command.Connection)
+			command.ExecuteNonQuery();
+		Game.Home(s => Game.Won(s, 3));
+		events.Clear();
+		SignIn();
+		Assert.Equal("GET_LEVELS False Connection error, please try again later", events.Last());
+		Assert.True(Game.Active("FacebookExitButton"));
 	}
 
 	[Fact]
