@@ -139,6 +139,8 @@ public class FacebookManager : MonoBehaviour
                 );
 
                 PlayerPrefs.SetInt("FacebookLogged", 1);
+                FB.API("/me?fields=first_name", HttpMethod.GET, GetNameCallback);
+                FB.API("/me/picture?type=square&redirect=false", HttpMethod.GET, RequestPictureCallback);
             }
             else
             {
@@ -194,13 +196,14 @@ public class FacebookManager : MonoBehaviour
         yield return www;
 
         // A failed download clears the URL, so GetPictureURL is empty whenever no picture is held.
-        if (www.texture != null) {
+        if (string.IsNullOrEmpty(www.error)) {
             profilePic = www.texture;
         }
         else
         {
             localPictureURL = string.Empty;
         }
+        www.Dispose();
     }
 
     public void FBLogOut()
@@ -311,11 +314,13 @@ public class FacebookManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The friends list is replaced wholesale on each response, and HasAnyFriend stays false until
-    /// the first one arrives.
+    /// The friends list is replaced wholesale on each answer that is not an error, and HasAnyFriend
+    /// stays false until the first one arrives.
     /// </summary>
     private void RequestFriendsCallback(IGraphResult result)
     {
+        if (!string.IsNullOrEmpty(result.Error) || result.Cancelled)
+            return;
         friends = new FriendsManager();
         friends.ParseFriends(result.RawResult);
 

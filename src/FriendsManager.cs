@@ -113,7 +113,7 @@ public class FriendsManager
         WWW www = new WWW(url);
         yield return www;
 
-        if (www.texture != null)
+        if (string.IsNullOrEmpty(www.error))
         {
             friendPics.Add(www.texture);
         }
@@ -122,6 +122,7 @@ public class FriendsManager
             // A failed download still adds an empty texture so later pictures keep their index.
             friendPics.Add(new Texture2D(0, 0));
         }
+        www.Dispose();
     }
 
     public void SetFriendId(int i)

@@ -159,7 +159,7 @@ public class GPGSManager : MonoBehaviour
         yield return www;
 
         // A failed download leaves profilePic null, and listeners are notified in either case.
-        if (www.texture != null)
+        if (string.IsNullOrEmpty(www.error))
         {
             profilePic = www.texture;
         }
@@ -167,6 +167,7 @@ public class GPGSManager : MonoBehaviour
         {
             profilePic = null;
         }
+        www.Dispose();
 
         //Call the event
         if (onPictureDownloaded != null)

@@ -113,6 +113,7 @@ public class CloudTests : IDisposable
 			Assert.Equal(new object[] { 1234, 50, 10, 5, 41, 4 }, new[] { "coins", "diamonds", "hearts", "super_shots", "total_shoots", "max_level" }.Select(c => row[c]));
 			Assert.Equal(Stars(4), row["stars"]);
 			Assert.StartsWith("[[\"3\",\"0\"", (string)row["equipment"]);
+			Assert.Equal("Player", FacebookManager.Instance.GetFBName());
 
 			Game.Click("FacebookGiftCollect");
 			Game.Wait(1);

@@ -48,7 +48,7 @@ namespace UnityEngine
 	/// Nothing is sent: the request is done from the next frame on, with error "Cannot resolve destination host" and
 	/// an empty body — or, when UNITY_NETWORK is "up", with no error, an empty body and a blank 8x8 texture.
 	/// </summary>
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		readonly int frame = Time.frameCount;
 		readonly bool up = Network.Up;
@@ -59,6 +59,7 @@ namespace UnityEngine
 		public string error { get { return isDone && !up ? Network.Offline : null; } }
 		public Texture2D texture { get { return isDone && up ? picture ?? (picture = new Texture2D(8, 8) { name = url ?? "" }) : null; } }
 		public override bool keepWaiting { get { return !isDone; } }
+		public void Dispose() { }
 	}
 
 	/// <summary>Records every call in Calls ("Class.Method(args)"; "new Class(args)" for a constructor) and returns defaults (a new recording object for an AndroidJavaObject result).</summary>

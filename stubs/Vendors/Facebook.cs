@@ -1,7 +1,9 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): the calls the scripts make, answered at once
 // on this machine. No network: Init succeeds, login signs in the user id of the setting FB_USER_ID
-// (default "10000000000001"), the friends query answers with FB.Friends (setting FB_FRIENDS,
-// "id:Name,id:Name", default none) as Graph JSON; app events, shares and invites are recorded.
+// (default "10000000000001"), named by the setting FB_USER_NAME (default "Player"); the name and
+// picture queries answer with that name and a picture address (nothing is fetched from it), the
+// friends query with FB.Friends (setting FB_FRIENDS, "id:Name,id:Name", default none) as Graph JSON;
+// app events, shares and invites are recorded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,6 +62,11 @@ namespace Facebook.Unity
 			get { var id = Environment.GetEnvironmentVariable("FB_USER_ID"); return string.IsNullOrEmpty(id) ? "10000000000001" : id; }
 		}
 
+		public static string UserName
+		{
+			get { var name = Environment.GetEnvironmentVariable("FB_USER_NAME"); return string.IsNullOrEmpty(name) ? "Player" : name; }
+		}
+
 		public static List<KeyValuePair<string, string>> ParseFriends(string text)
 		{
 			var list = new List<KeyValuePair<string, string>>();
@@ -102,6 +109,10 @@ namespace Facebook.Unity
 			string path = query.Split('?')[0].Trim('/');
 			if (!IsLoggedIn)
 				result.Error = "An active access token must be used to query information about the current user.";
+			else if (path == "me")
+				result.RawResult = JsonSerializer.Serialize(new Dictionary<string, string> { ["id"] = UserId, ["first_name"] = UserName });
+			else if (path == "me/picture")
+				result.RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { ["data"] = new Dictionary<string, string> { ["url"] = "https://graph.example/" + UserId + "/picture" } });
 			else if (path == "me/friends")
 				result.RawResult = JsonSerializer.Serialize(new Dictionary<string, object>
 				{
