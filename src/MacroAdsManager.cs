@@ -140,6 +140,8 @@ public class MacroAdsManager : MonoBehaviour {
         if (!NoAds)
         {
             yield return new WaitUntil(() => initialized);
+            // Loads again after a failed load, which nothing else retries.
+            RequestInterstitial();
             yield return new WaitUntil(() => _interstitialLoaded);
             ShowInterstitial();
             interstitialOnStart = false;
@@ -311,9 +313,13 @@ public class MacroAdsManager : MonoBehaviour {
         if (!rewarded.IsLoaded())
         {
             AdRequest request = new AdRequest.Builder().Build();
+            RewardedHidden = false;
             rewarded.LoadAd(request, adRewardedId);
+            // A failed load marks the ad hidden.
+            yield return new WaitUntil(() => rewarded.IsLoaded() || RewardedHidden);
         }
-        RewardedHidden = false;
+        // An ad that did not load is not shown and counts as closed unwatched.
+        RewardedHidden = !rewarded.IsLoaded();
         RewardedCompleted = false;
         rewarded.Show();
         

@@ -471,6 +471,15 @@ public class HomeTests
 		Assert.Equal(50f, bar.anchoredPosition.y);
 		MacroAdsManager.onBannerShowed();
 		Assert.Equal(50f, bar.anchoredPosition.y);
+
+		// After a failed load, an interstitial asked for with a callback is loaded again and shown.
+		GoogleMobileAds.Api.MobileAds.NoFill = true;
+		MacroAdsManager.Instance.ShowInterstitial();
+		GoogleMobileAds.Api.MobileAds.NoFill = false;
+		bool called = false;
+		MacroAdsManager.Instance.ShowInterstitialWithCallback(() => called = true);
+		Game.Wait(1);
+		Assert.True(called);
 	}
 
 	[Fact]

@@ -29,6 +29,7 @@ public class LevelTests : IDisposable
 		circleScript.multiplicator = 0;
 		LevelManager.multiplicador = 1;
 		RewardBasedVideoAd.WatchToEnd = true;
+		MobileAds.NoFill = false;
 	}
 
 	static T Find<T>() where T : Component { return UnityEngine.Object.FindObjectOfType<T>(); }
@@ -419,11 +420,22 @@ public class LevelTests : IDisposable
 		Assert.True(Find<Shoot>().superShoot);
 
 		RewardBasedVideoAd.WatchToEnd = false;
+		MobileAds.NoFill = true;
 		Game.Wait(1);
 		Game.Click("FireballVideo");
 		Game.Wait(1);
 		Assert.Equal(new[] { "rewarded", "rewarded" }, MobileAds.ShownAds);
 		Assert.Equal(6f, (float)Game.Save.superShots);
+
+		// No video could load for that tap; once one can, the next tap shows it.
+		Game.Click("FireballVideo");
+		Game.Wait(1);
+		MobileAds.NoFill = false;
+		RewardBasedVideoAd.WatchToEnd = true;
+		Game.Click("FireballVideo");
+		Game.Wait(1);
+		Assert.Equal(new[] { "rewarded", "rewarded", "rewarded" }, MobileAds.ShownAds);
+		Assert.Equal(7f, (float)Game.Save.superShots);
 	}
 
 	[Theory]

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK for Unity (GoogleMobileAds.Api, AdMob): no network and no ad is
-// drawn. LoadAd marks the ad loaded and raises OnAdLoaded at once; Show records the ad in
+// drawn. LoadAd marks the ad loaded and raises OnAdLoaded at once (or, while MobileAds.NoFill is set,
+// raises OnAdFailedToLoad); Show records the ad in
 // MobileAds.ShownAds and raises opening (and started for a rewarded video), then for a rewarded video
 // OnAdRewarded (unless RewardBasedVideoAd.WatchToEnd is false), then OnAdClosed; a shown full-screen ad
 // is spent and must be loaded again. A banner's Show puts it on screen (recorded once).
@@ -13,6 +14,8 @@ namespace GoogleMobileAds.Api
 	{
 		/// <summary>Every ad shown, in order: "interstitial", "rewarded" or "banner".</summary>
 		public static readonly List<string> ShownAds = new List<string>();
+		/// <summary>Whether there is no ad to fill a request, so every load fails; tests may set it.</summary>
+		public static bool NoFill;
 
 		public static void Initialize(string appId)
 		{
@@ -61,6 +64,11 @@ namespace GoogleMobileAds.Api
 
 		protected void Load()
 		{
+			if (MobileAds.NoFill)
+			{
+				OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+				return;
+			}
 			loaded = true;
 			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		}
