@@ -92,7 +92,7 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 		}
 		if (obj is ulong)
 		{
-			return this.Value == (long)(ulong)obj;
+			return this.Value >= 0 && (ulong)this.Value == (ulong)obj;
 		}
 		if (obj is int)
 		{

@@ -494,7 +494,7 @@ public class HomeTests
 		Game.Wait(1.5f);
 		Assert.Equal(Path.Combine(folder, "screenshot.png"), ScreenCapture.LastPath);
 		Assert.True(File.Exists(ScreenCapture.LastPath));
-		Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("setType(image/jpeg)"));
+		Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("setType(image/png)"));
 		Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("startActivity"));
 		Assert.True(new[] { "GearCategories", "GearItems", "CloseGearShop", "ShareOutfit" }.All(Game.Active));
 		Assert.False(Game.Active("ShareLogo"));
