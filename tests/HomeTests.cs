@@ -36,7 +36,7 @@ public class HomeTests
 		if (Game.Active("RouletteButtons"))
 			Game.Click("RouletteCollect");
 		Until(() => Game.Active(button));
-		// The results' coins land first: a Collect while they fly never leaves the level.
+		// The results' coins land first, as a player waits for them.
 		Game.Wait(5);
 		Game.Click(button);
 		Until(() => Game.Scene() == "Home");
