@@ -45,27 +45,28 @@ public class CloudTests : IDisposable
 		Game.Wait(2);
 	}
 
-	/// <summary>A command on this test's user (@fb), on the database the Home scene's settings reach.</summary>
-	MySqlCommand Sql(string text)
+	/// <summary>Runs a command on this test's user (@fb), on the database the Home scene's settings reach.</summary>
+	T Sql<T>(string text, Func<MySqlCommand, T> run)
 	{
 		string Setting(string name) => Environment.GetEnvironmentVariable(name) is string v && v != "" ? v : name == "DB_HOST" ? "localhost" : "football";
 		var builder = new MySqlConnectionStringBuilder { Server = Setting("DB_HOST"), UserID = Setting("DB_USER"), Password = Setting("DB_PASSWORD"), Database = Setting("DB_NAME") };
-		var connection = new MySqlConnection(builder.ConnectionString);
+		using var connection = new MySqlConnection(builder.ConnectionString);
 		connection.Open();
-		var command = new MySqlCommand(text, connection);
+		using var command = new MySqlCommand(text, connection);
 		command.Parameters.AddWithValue("@fb", fbId);
-		return command;
+		return run(command);
 	}
 
 	/// <summary>The stored user row (column → value) and its first world's stars.</summary>
 	Dictionary<string, object> Row()
 	{
-		using var command = Sql("SELECT u.*, l.stars FROM users u LEFT JOIN levels l ON l.user_id = u.id AND l.world = 0 WHERE u.facebook_id = @fb");
-		using var connection = command.Connection;
-		using var reader = command.ExecuteReader();
-		if (!reader.Read())
-			return null;
-		return Enumerable.Range(0, reader.FieldCount).ToDictionary(reader.GetName, reader.GetValue);
+		return Sql("SELECT u.*, l.stars FROM users u LEFT JOIN levels l ON l.user_id = u.id AND l.world = 0 WHERE u.facebook_id = @fb", command =>
+		{
+			using var reader = command.ExecuteReader();
+			if (!reader.Read())
+				return null;
+			return Enumerable.Range(0, reader.FieldCount).ToDictionary(reader.GetName, reader.GetValue);
+		});
 	}
 
 	static string Stars(int count, int last = 3)
@@ -254,9 +255,7 @@ public class CloudTests : IDisposable
 	{
 		Game.Home(s => Game.Won(s, 3));
 		SignIn();
-		using (var command = Sql("UPDATE levels l JOIN users u ON u.id = l.user_id SET l.stars = ']' WHERE u.facebook_id = @fb"))
-		using (command.Connection)
-			command.ExecuteNonQuery();
+		Sql("UPDATE levels l JOIN users u ON u.id = l.user_id SET l.stars = ']' WHERE u.facebook_id = @fb", command => command.ExecuteNonQuery());
 		Game.Home(s => Game.Won(s, 3));
 		events.Clear();
 		SignIn();
