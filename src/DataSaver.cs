@@ -797,7 +797,6 @@ public class DataSaver : MonoBehaviour
         _cloudSave = null;
         yield return DataSynch();
         SaveData();
-        yield break;
     }
 
     public IEnumerator DataSynch()
@@ -814,7 +813,6 @@ public class DataSaver : MonoBehaviour
         yield return level.UpdateAllTheThings();
         GameObject.Find("Canvas").transform.GetChild(7).GetComponent<CustomizationManager>().SetMaterials();
         GameObject.Find("FacebookCanvas").GetComponent<FacebookUIController>().ChangesApplied();
-        yield break;
     }
 
     #endregion
