@@ -29,11 +29,11 @@ public class FreeFireBalls : MonoBehaviour
 			}
 			if (FreeFireBalls.TimesCameHome == this.MaxTimes)
 			{
-				foreach (object obj in base.transform)
+				foreach (Transform child in transform)
 				{
-					((Transform)obj).gameObject.SetActive(true);
+					child.gameObject.SetActive(true);
 				}
-				base.GetComponent<Animation>().Play();
+				GetComponent<Animation>().Play();
 			}
 		}
 		if (this.purchaser != null)
