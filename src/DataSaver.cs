@@ -185,9 +185,9 @@ public class DataSaver : MonoBehaviour
         }
     }
 
-    private void OnCheckConnection(bool v)
+    private void OnCheckConnection(bool connected)
     {
-        if (v)
+        if (connected)
         {
             int FLogin = 0;
             if (PlayerPrefs.HasKey("FacebookLogged"))
@@ -328,7 +328,7 @@ public class DataSaver : MonoBehaviour
                 _maxLevel = 0;
                 for (int i = 0; i < 109; i++)
                 {
-                    int sety = 0;
+                    int levelStars = 0;
                     if (i % 12 == 0)
                     {
                         passedLevelsSkillLevel[currentStage].Add(0);
@@ -340,20 +340,20 @@ public class DataSaver : MonoBehaviour
                         {
                             if (save.BestPerLevel[i] >= Levels.levelData[i].star1Req)
                             {
-                                sety += 1;
+                                levelStars += 1;
                                 if (save.BestPerLevel[i] >= Levels.levelData[i].star2Req)
                                 {
-                                    sety += 1;
+                                    levelStars += 1;
                                     if (save.BestPerLevel[i] >= Levels.levelData[i].star3Req)
                                     {
-                                        sety += 1;
+                                        levelStars += 1;
                                     }
                                 }
                             }
-                            if (sety != 0)
+                            if (levelStars != 0)
                             {
                                 passedLevelsSkillLevel[currentStage].Add(0);
-                                passedLevelsStars[currentStage].Add(sety);
+                                passedLevelsStars[currentStage].Add(levelStars);
                             }
                         }
                         else
@@ -440,13 +440,12 @@ public class DataSaver : MonoBehaviour
 
     private void InitializeEquipmentsList()
     {
-        int p = equipsAmount.Length;
-        for (int i = 0; i < p; i++)
+        int typeCount = equipsAmount.Length;
+        for (int i = 0; i < typeCount; i++)
         {
             if (equipments.Count == i)
             {
-                List<int> admin = new List<int>();
-                equipments.Add(admin);
+                equipments.Add(new List<int>());
             }
             for (int j = equipments[i].Count; j < equipsAmount[i]; j++)
             {
@@ -457,7 +456,7 @@ public class DataSaver : MonoBehaviour
                 }
             }
         }
-        int y = 0;
+        int spentStars = 0;
         int starsTotal = 0;
         int nextEquip = 0;
         for (int i = 0; i < passedLevelsStars[0].Count; i++)
@@ -469,13 +468,13 @@ public class DataSaver : MonoBehaviour
         ChestRewardController Reward = GameObject.Find("ChestUnlock").GetComponent<ChestRewardController>();
         for (int i = 1; i < 10; i++)
         {
-            for (int j = 0; j < p; j++)
+            for (int j = 0; j < typeCount; j++)
             {
                 if (Reward.items[nextEquip].starsReq < starsTotal)
                 {
                     equipments[j][i] = 1;
                     starsTotal -= Reward.items[nextEquip].starsReq;
-                    y += Reward.items[nextEquip].starsReq;
+                    spentStars += Reward.items[nextEquip].starsReq;
                     nextEquip++;
                 }
             }
@@ -499,13 +498,13 @@ public class DataSaver : MonoBehaviour
     }
     #region Synchronization Functions
 
-    internal bool SetCloudMaxProgress(string text)
+    internal bool SetCloudMaxProgress(string json)
     {
         bool result = false;
-        JSONClass obj = JSONNode.Parse(text).AsObject;
-        if (int.TryParse(obj["maxWorld"], out _cloudSave.MaxWorld))
+        JSONClass progress = JSONNode.Parse(json).AsObject;
+        if (int.TryParse(progress["maxWorld"], out _cloudSave.MaxWorld))
         {
-            if (int.TryParse(obj["maxLevel"], out _cloudSave.MaxLevel))
+            if (int.TryParse(progress["maxLevel"], out _cloudSave.MaxLevel))
             {
                 result = true;
             }
@@ -521,14 +520,14 @@ public class DataSaver : MonoBehaviour
         return result;
     }
 
-    internal void SetCloudData(JSONClass obj)
+    internal void SetCloudData(JSONClass data)
     {
-        _cloudSave.coins = int.Parse(obj["coins"]);
-        _cloudSave.diamonds = int.Parse(obj["diamonds"]);
-        _cloudSave.hearts = int.Parse(obj["hearts"]);
-        _cloudSave.maxHearts = int.Parse(obj["MaxHearts"]);
-        _cloudSave.superShots = int.Parse(obj["SuperShots"]);
-        if (int.Parse(obj["AdsOff"]) == 1)
+        _cloudSave.coins = int.Parse(data["coins"]);
+        _cloudSave.diamonds = int.Parse(data["diamonds"]);
+        _cloudSave.hearts = int.Parse(data["hearts"]);
+        _cloudSave.maxHearts = int.Parse(data["MaxHearts"]);
+        _cloudSave.superShots = int.Parse(data["SuperShots"]);
+        if (int.Parse(data["AdsOff"]) == 1)
         {
             _cloudSave.adsOff = true;
         }
@@ -538,23 +537,23 @@ public class DataSaver : MonoBehaviour
         }
     }
 
-    internal void SetCloudEquipment(string text)
+    internal void SetCloudEquipment(string json)
     {
-        JSONArray array = JSONNode.Parse(text).AsArray;
+        JSONArray equipment = JSONNode.Parse(json).AsArray;
         _cloudSave.equipments = new List<List<int>>();
-        for(int i = 0; i < array.Count; i++)
+        for(int i = 0; i < equipment.Count; i++)
         {
             _cloudSave.equipments.Add(new List<int>());
-            for(int j = 0; j < array[i].Count; j++)
+            for(int j = 0; j < equipment[i].Count; j++)
             {
-                _cloudSave.equipments[i].Add(int.Parse(array[i][j]));
+                _cloudSave.equipments[i].Add(int.Parse(equipment[i][j]));
             }
         }
     }
 
-    internal void SetWorldProgress(string text, int world)
+    internal void SetWorldProgress(string json, int world)
     {
-        JSONArray array = JSONNode.Parse(text).AsArray;
+        JSONArray levelStars = JSONNode.Parse(json).AsArray;
         if (_cloudSave.passedLevelsStars == null)
         {
             _cloudSave.passedLevelsStars = new List<List<int>>();
@@ -563,29 +562,29 @@ public class DataSaver : MonoBehaviour
         {
             _cloudSave.passedLevelsStars.Add(new List<int>());
         }
-        for (int i = 0; i < array.Count; i++)
+        for (int i = 0; i < levelStars.Count; i++)
         {
-            _cloudSave.passedLevelsStars[world].Add(int.Parse(array[i]));
+            _cloudSave.passedLevelsStars[world].Add(int.Parse(levelStars[i]));
         }
     }
 
-    internal void SetCloudMission(string text)
+    internal void SetCloudMission(string json)
     {
-        JSONClass obj = JSONNode.Parse(text).AsObject;
-        _cloudSave.currMission = int.Parse(obj["currentMission"]);
-        _cloudSave.currMissionCounter = int.Parse(obj["currentCounter"]);
+        JSONClass mission = JSONNode.Parse(json).AsObject;
+        _cloudSave.currMission = int.Parse(mission["currentMission"]);
+        _cloudSave.currMissionCounter = int.Parse(mission["currentCounter"]);
     }
 
-    internal void SetCloudStats(string text)
+    internal void SetCloudStats(string json)
     {
-        JSONClass obj = JSONNode.Parse(text).AsObject;
-        _cloudSave.totalShoots = int.Parse(obj["totalShoots"]);
-        _cloudSave.totalGoals = int.Parse(obj["totalGoals"]);
-        _cloudSave.TopCornerGoals = int.Parse(obj["topCornerGoals"]);
-        _cloudSave.PoleHits = int.Parse(obj["poleHits"]);
-        _cloudSave.BestGoalStreak = int.Parse(obj["bestGoalStreak"]);
-        _cloudSave.MaxDistGoal = int.Parse(obj["maxDistGoal"]);
-        _cloudSave.superShotsDone = int.Parse(obj["superShotsDone"]);
+        JSONClass stats = JSONNode.Parse(json).AsObject;
+        _cloudSave.totalShoots = int.Parse(stats["totalShoots"]);
+        _cloudSave.totalGoals = int.Parse(stats["totalGoals"]);
+        _cloudSave.TopCornerGoals = int.Parse(stats["topCornerGoals"]);
+        _cloudSave.PoleHits = int.Parse(stats["poleHits"]);
+        _cloudSave.BestGoalStreak = int.Parse(stats["bestGoalStreak"]);
+        _cloudSave.MaxDistGoal = int.Parse(stats["maxDistGoal"]);
+        _cloudSave.superShotsDone = int.Parse(stats["superShotsDone"]);
     }
 
     internal void CreateCloudData()
@@ -647,12 +646,12 @@ public class DataSaver : MonoBehaviour
     private int GetBoughtEquipment(ref List<List<int>> equipment)
     {
         int count = 0;
-        int j = equipment.Count;
-        if (j > 4)
+        int typeCount = equipment.Count;
+        if (typeCount > 4)
         {
-            j = 4;
+            typeCount = 4;
         }
-        for (int i = 0; i < j; i++)
+        for (int i = 0; i < typeCount; i++)
         {
             for(int k=0; k < equipment[i].Count; k++)
             {
