@@ -125,9 +125,9 @@ public class FriendsManager
         www.Dispose();
     }
 
-    public void SetFriendId(int i)
+    public void SetFriendId(int dbId)
     {
-        friendsDBids.Add(i);
+        friendsDBids.Add(dbId);
     }
 
     [System.Serializable]
@@ -135,10 +135,10 @@ public class FriendsManager
     {
         public int level, wongames;
 
-        public BasicInfoQuery(int l, int g)
+        public BasicInfoQuery(int playerLevel, int wonGames)
         {
-            level = l;
-            wongames = g;
+            level = playerLevel;
+            wongames = wonGames;
         }
     }
 
