@@ -53,8 +53,7 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
         {
             // XOR undoes itself: 1.0f is bits 0x3F800000; with secret 0xF it is stored as
             // 0x3F80000F, and XOR with 0xF restores it.
-            var tmp = new InternalType(_value ^ _secret);
-            return tmp.Value;
+            return new InternalType(_value ^ _secret).Value;
         }
         set
         {
@@ -209,11 +208,11 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
     public static ProtectedFloat operator ++(ProtectedFloat d)
     {
         // Decodes, adds or subtracts 1, then re-encodes with a new secret.
-        return (ProtectedFloat)(d.Value + 1);
+        return d.Value + 1;
     }
     public static ProtectedFloat operator --(ProtectedFloat d)
     {
-        return (ProtectedFloat)(d.Value - 1);
+        return d.Value - 1;
     }
 
     /// <summary>
