@@ -98,15 +98,15 @@ public class LevelSystem : MonoBehaviour {
 	{
 		if (DataSaver.instance.passedLevelsSkillLevel [DataSaver.instance.currentStage].Count < DataSaver.instance.passedLevelsStars [DataSaver.instance.currentStage].Count)
 		{
-			int number = 0;
+			int skillLevel = 0;
 			for (int i = DataSaver.instance.passedLevelsSkillLevel [DataSaver.instance.currentStage].Count; i < DataSaver.instance.passedLevelsStars [DataSaver.instance.currentStage].Count; i++)
 			{
-				number = i / 6;
-				if(number > 7)
+				skillLevel = i / 6;
+				if(skillLevel > 7)
 				{
-					number = 7;
+					skillLevel = 7;
 				}
-				DataSaver.instance.passedLevelsSkillLevel [DataSaver.instance.currentStage].Add (number);
+				DataSaver.instance.passedLevelsSkillLevel [DataSaver.instance.currentStage].Add (skillLevel);
 
 			}
 		}
@@ -135,17 +135,17 @@ public class LevelSystem : MonoBehaviour {
 	int GetNextGift()
 	{
 		bool found=false;
-		int index = 0;
+		int rewardLevel = 0;
 		for (int i = 0; i < gifts.Length&&found==false; ++i)
 		{
 			if (gifts[i].isActive == true)
 			{
-				index = gifts[i].rewardLevel;
+				rewardLevel = gifts[i].rewardLevel;
 				found = true;
 				_nextGiftIndex = i;
 			}
 		}
-		return(index);
+		return(rewardLevel);
 	}
 
 	/// <summary>
@@ -180,16 +180,16 @@ public class LevelSystem : MonoBehaviour {
 				DataSaver.instance.completedLevels++;
 			}
 
-			bool pelao = true;
+			bool isLocked = true;
 			// A level is shown only while at most one earlier level (not counting index 0) lacks
 			// stars. The first gap records the skill level and ends the loop by setting i past
 			// levelsAmount.
 			if(DataSaver.instance.completedLevels >= i-1)
 			{
-				pelao = false;
+				isLocked = false;
 			}
 
-			if(pelao == false)
+			if(isLocked == false)
 			{
 
 				
