@@ -60,7 +60,7 @@ public class TravelItem : MonoBehaviour {
 
 			float tmpStar = 0f;
 			// Sums entries from index 1 to Count-1, skipping the placeholder at index 0.
-			for (int li = DataSaver.instance.passedLevelsStars [stageNumber].Count, j = 1; j < li; j++) {
+			for (int j = 1; j < DataSaver.instance.passedLevelsStars [stageNumber].Count; j++) {
 				tmpStar += DataSaver.instance.passedLevelsStars [stageNumber] [j];
 			}
 			starsText.text = tmpStar.ToString () + "/" + reqCups * 12 * 3;
