@@ -32,16 +32,16 @@ public class BotWindowScript : MonoBehaviour
                     Title.text = Localization.GetString(gameLanguage, "Title.Missions");
                 if (i + 1 == 3)
                     Title.text = Localization.GetString(gameLanguage, "Title.Statistics");
-                Debug.Log((object)i);
+                Debug.Log(i);
             }
         }
     }
 
 	public void closeWindow()
 	{
-		if (base.gameObject.activeInHierarchy)
+		if (gameObject.activeInHierarchy)
 		{
-			base.StartCoroutine(this.Close());
+			StartCoroutine(this.Close());
 		}
 	}
 
@@ -50,13 +50,13 @@ public class BotWindowScript : MonoBehaviour
 		// Code 5 tells the caller to hide every content page and mark the window closed.
 		this.callin.CallMe(5);
 		this.canDisable = true;
-		base.GetComponent<Animation>().Play("BotWindowOut");
+		GetComponent<Animation>().Play("BotWindowOut");
 		yield return new WaitForSeconds(0.8f);
 		// A CallMe that reopens the window during the 0.8 second animation calls StopIt, so the
 		// window stays active.
 		if (this.canDisable)
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
         // Buttons are re-enabled even when the disable was cancelled.
         for (int x = 0; x < butts.Length; x++)
