@@ -22,7 +22,7 @@ public class CallBotWindow : MonoBehaviour
 		// button is clicked to open a page at startup.
 		if (DataSaver.instance.missionReqs[DataSaver.instance.currMission] <= DataSaver.instance.currMission)
         {
-			base.transform.GetChild(2).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			transform.GetChild(2).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
 		}
 		// Captured after that click, so the mission list can be scrolled back to this position on
