@@ -234,7 +234,6 @@ public class RouletteScript : MonoBehaviour {
 		for (var a = 0; a < MyButtons.Length; a++) {
 			MyButtons [a].SetActive (true);
 		}
-		yield break;
 
 	}
 
@@ -262,7 +261,6 @@ public class RouletteScript : MonoBehaviour {
 		for (var a = 0; a < MyButtons.Length; a++) {
 			MyButtons [a].SetActive (true);
 		}
-		yield break;
 	}
 
 
@@ -276,6 +274,5 @@ public class RouletteScript : MonoBehaviour {
 			for (var a = 0; a < MyButtons.Length; a++) {
 			MyButtons [a].SetActive (true);
 		}
-		yield break;
 	}
 }
