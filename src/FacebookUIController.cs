@@ -162,7 +162,7 @@ public class FacebookUIController : MonoBehaviour
 
         string language = DataSaver.instance.GameLanguage;
         // Progress text goes to whichever panel started the login.
-        Text text = _initLogin ? initStatusText : connectStatusText;
+        Text statusText = _initLogin ? initStatusText : connectStatusText;
 
         switch(request)
         {
@@ -170,14 +170,14 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.RetrieveData");
+                        statusText.text = Localization.GetString(language, "Loading.RetrieveData");
                         // An existing ID means the account was registered before, so no sign-in
                         // reward is given.
                         _gift = false;//Si ya se habia registrado antes de obtener el ID --> False
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.SetLogin");
+                        statusText.text = Localization.GetString(language, "Loading.SetLogin");
                     }
                     break;
                 }
@@ -185,13 +185,13 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.SetData");
+                        statusText.text = Localization.GetString(language, "Loading.SetData");
                         // A newly created ID is the only path that grants the sign-in reward.
                         _gift = true;//Si es nuevo --> get recompensa
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -200,11 +200,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.RetrieveEquipment");
+                        statusText.text = Localization.GetString(language, "Loading.RetrieveEquipment");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -213,11 +213,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.RetrieveProgress");
+                        statusText.text = Localization.GetString(language, "Loading.RetrieveProgress");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -226,11 +226,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.RetrieveMissions");
+                        statusText.text = Localization.GetString(language, "Loading.RetrieveMissions");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -239,11 +239,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.RetrieveSkill");
+                        statusText.text = Localization.GetString(language, "Loading.RetrieveSkill");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -252,11 +252,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.RetrieveStats");
+                        statusText.text = Localization.GetString(language, "Loading.RetrieveStats");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -265,11 +265,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.RetrieveMaxProgress");
+                        statusText.text = Localization.GetString(language, "Loading.RetrieveMaxProgress");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -278,11 +278,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.SetEquipment");
+                        statusText.text = Localization.GetString(language, "Loading.SetEquipment");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
 
@@ -292,11 +292,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.SetLevels");
+                        statusText.text = Localization.GetString(language, "Loading.SetLevels");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
 
@@ -306,11 +306,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if (success)
                     {
-                        text.text = Localization.GetString(language, "Loading.SetMission");
+                        statusText.text = Localization.GetString(language, "Loading.SetMission");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
 
@@ -320,11 +320,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.SetSkill");
+                        statusText.text = Localization.GetString(language, "Loading.SetSkill");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
 
@@ -334,11 +334,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.SetStats");
+                        statusText.text = Localization.GetString(language, "Loading.SetStats");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
 
@@ -348,11 +348,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.SetProgress");
+                        statusText.text = Localization.GetString(language, "Loading.SetProgress");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
 
@@ -362,11 +362,11 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.Updating");
+                        statusText.text = Localization.GetString(language, "Loading.Updating");
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -413,7 +413,7 @@ public class FacebookUIController : MonoBehaviour
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
@@ -422,7 +422,7 @@ public class FacebookUIController : MonoBehaviour
                 {
                     if(success)
                     {
-                        text.text = Localization.GetString(language, "Loading.AllLoaded");
+                        statusText.text = Localization.GetString(language, "Loading.AllLoaded");
 
                         // Differing local and cloud progress stops the flow and asks the user to
                         // choose; matching progress just takes the cloud copy.
@@ -439,7 +439,7 @@ public class FacebookUIController : MonoBehaviour
                     }
                     else
                     {
-                        text.text = Localization.GetString(language, "Loading.Error");
+                        statusText.text = Localization.GetString(language, "Loading.Error");
                         exitButton.SetActive(true);
                     }
                     break;
