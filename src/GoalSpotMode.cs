@@ -37,7 +37,7 @@ public class GoalSpotMode : MonoBehaviour
 		// GoalSpot and Palo hide the keeper.
 		if (LevelManager.LevelGameMode == LevelManager.GameMode.GoalSpot)
 		{
-			this.wallRoutine = base.StartCoroutine(this.InstaAll());
+			this.wallRoutine = StartCoroutine(this.InstaAll());
 			this.goalKeeper.SetActive(false);
 		}
 		if (LevelManager.LevelGameMode == LevelManager.GameMode.Palo)
@@ -50,14 +50,13 @@ public class GoalSpotMode : MonoBehaviour
 	{
 		if (this.wallRoutine != null)
 		{
-			base.StopCoroutine(this.wallRoutine);
+			StopCoroutine(this.wallRoutine);
 			this.wallRoutine = null;
 		}
 		// Stopping the coroutine first keeps a half-built wall from adding rows after the clear.
-		foreach (object obj in base.transform)
+		foreach (Transform child in transform)
 		{
-			Transform transform = (Transform)obj;
-			global::UnityEngine.Object.Destroy(transform.gameObject);
+			Object.Destroy(child.gameObject);
 		}
 		this.toDestroyA = Random.Range(0, 8);
 		this.toDestroyLineaA = Random.Range(0, 3);
@@ -65,7 +64,7 @@ public class GoalSpotMode : MonoBehaviour
 		this.toDestroyLineaB = Random.Range(0, 3);
 		if (LevelManager.LevelGameMode == LevelManager.GameMode.GoalSpot)
 		{
-			this.wallRoutine = base.StartCoroutine(this.InstaAll());
+			this.wallRoutine = StartCoroutine(this.InstaAll());
 		}
 		this.heightCounter = 0;
 	}
@@ -78,13 +77,13 @@ public class GoalSpotMode : MonoBehaviour
 			{
 				// Boxes are centred on this object's x with spacing 0.8, e.g. Boxes 10, x 0, j 0
 				// gives -4.0. The row y starts at 0.4 and rises by 0.8.
-				GameObject box = Object.Instantiate<GameObject>(this.prefab, new Vector3(((float)j - (float)(this.Boxes / 2)) * 0.8f + (float)base.transform.position.x, 0.4f + 0.8f * (float)i, base.transform.position.z), Quaternion.identity);
+				GameObject box = Object.Instantiate<GameObject>(this.prefab, new Vector3((j - (float)(this.Boxes / 2)) * 0.8f + transform.position.x, 0.4f + 0.8f * i, transform.position.z), Quaternion.identity);
 				box.transform.localScale = new Vector3(0.8f, 0.8f, 0.2f);
 				box.GetComponent<Rigidbody>().mass = 99999f;
 				box.GetComponent<BoxScript>().GroundObject = true;
 				box.GetComponent<MeshRenderer>().material = this.SteelMaterial;
 				box.tag = "Net";
-				box.transform.SetParent(base.gameObject.transform);
+				box.transform.SetParent(gameObject.transform);
 				if (i == this.toDestroyLineaA && j == this.toDestroyA)
 				{
 					Object.Destroy(box.gameObject);
@@ -100,6 +99,5 @@ public class GoalSpotMode : MonoBehaviour
 			// One row appears every 0.2 seconds, so the wall builds from the bottom up.
 			yield return new WaitForSeconds(0.2f);
 		}
-		yield break;
 	}
 }
