@@ -9,19 +9,19 @@ public class SoundSplashManager : MonoBehaviour
 	{
 		if (soundsPlayed == 0)
 		{
-			base.GetComponent<AudioSource>().pitch = 0.25f;
+			GetComponent<AudioSource>().pitch = 0.25f;
 		}
 		if (soundsPlayed == 1)
 		{
-			base.GetComponent<AudioSource>().pitch = 0.35f;
+			GetComponent<AudioSource>().pitch = 0.35f;
 		}
 		if (soundsPlayed == 2)
 		{
-			base.GetComponent<AudioSource>().pitch = 0.4f;
+			GetComponent<AudioSource>().pitch = 0.4f;
 		}
 		// From the fourth call on the pitch stays at 0.4, since the counter is never reset.
 		this.soundsPlayed++;
-		base.GetComponent<AudioSource>().clip = myClip;
-		base.GetComponent<AudioSource>().Play();
+		GetComponent<AudioSource>().clip = myClip;
+		GetComponent<AudioSource>().Play();
 	}
 }
