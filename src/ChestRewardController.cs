@@ -94,11 +94,10 @@ public class ChestRewardController : MonoBehaviour
         // fill it visibly.
         storyProgress = allStars - pointsToAdd;
 
-        int itemsInTheWorld = items.Length;
         int starsCounter = 0;
         // Walks items in order, consuming each whole requirement that fits. Example: requirements
         // 5, 10 and progress 12 leave currItem 1 and 7 stars toward the second item.
-        for (int i = 0; i < itemsInTheWorld; i++)
+        for (int i = 0; i < items.Length; i++)
         {
             if(items[i].starsReq + starsCounter <= storyProgress)
             {
@@ -119,7 +118,7 @@ public class ChestRewardController : MonoBehaviour
         if (currStars < items[currItem].starsReq)
         {
             starsText.text = currStars + "/" + items[currItem].starsReq;
-            starsBar.fillAmount = (float)currStars / (float)items[currItem].starsReq;
+            starsBar.fillAmount = (float)currStars / items[currItem].starsReq;
         }
 
         else
@@ -217,9 +216,8 @@ public class ChestRewardController : MonoBehaviour
     public void CollectChest()
     {
         currItem = 0;
-        int itemsInTheWorld = items.Length;
         int starsCounter = 0;
-        for (int i = 0; i < itemsInTheWorld; i++)
+        for (int i = 0; i < items.Length; i++)
         {
             if (items[i].starsReq + starsCounter <= storyProgress + pointsToAdd)
             {
@@ -256,7 +254,7 @@ public class ChestRewardController : MonoBehaviour
         reciverStar.GetComponent<Animation>().Play();
         StartCoroutine(DisableEm(i));
         starsText.text = (currStars + 1 + i) + "/" + items[currItem].starsReq;
-        starsBar.fillAmount = (float)(currStars + 1 + i) / (float)items[currItem].starsReq;
+        starsBar.fillAmount = (float)(currStars + 1 + i) / items[currItem].starsReq;
 
         // After the last star, moves on only when the bar did not just fill, because a full bar
         // waits for the chest to be collected.
@@ -279,7 +277,7 @@ public class ChestRewardController : MonoBehaviour
         reciverStar.GetComponent<Animation>().Play();
         StartCoroutine(DisableEm(i+1));
         starsText.text = (currStars + 1 + i) + "/" + items[currItem].starsReq;
-        starsBar.fillAmount = (float)(currStars + 1 + i) / (float)items[currItem].starsReq;
+        starsBar.fillAmount = (float)(currStars + 1 + i) / items[currItem].starsReq;
         Debug.Log(i + " " + pointsToAdd);
 
         if (i == pointsToAdd -1 )
