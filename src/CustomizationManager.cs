@@ -298,9 +298,7 @@ public class CustomizationManager : MonoBehaviour
     /// </summary>
     void CheckLocks()
     {
-		int sizeSkin;
-        sizeSkin = imagenes[selectedItemType].imagen.Length;
-        for (int i = 0; i < sizeSkin; i++)
+        for (int i = 0; i < imagenes[selectedItemType].imagen.Length; i++)
         {
             int equipState = DataSaver.instance.equipments[selectedItemType][i];
             if (equipState < 2)
@@ -324,9 +322,7 @@ public class CustomizationManager : MonoBehaviour
 
     void CheckSelected()
     {
-        int listSize = imagenes[selectedItemType].imagen.Length;
-
-        for (int i = 0; i < listSize; i++)
+        for (int i = 0; i < imagenes[selectedItemType].imagen.Length; i++)
         {
             if (DataSaver.instance.equipments[selectedItemType][i] >= 2)
             {
@@ -380,8 +376,7 @@ public class CustomizationManager : MonoBehaviour
             category = 3;
 
         int index = 0;
-        var categorySize = DataSaver.instance.equipments[category].Count;
-        for (int i = 0; i < categorySize; i++)
+        for (int i = 0; i < DataSaver.instance.equipments[category].Count; i++)
         {
             if (DataSaver.instance.equipments[category][i] == 3)
                 index = i;
@@ -395,8 +390,7 @@ public class CustomizationManager : MonoBehaviour
     /// </summary>
     void SetUsingIndex(int itemNumber)
     {
-        var currentEquipments = DataSaver.instance.equipments[selectedItemType].Count;
-        for (int i = 0; i < currentEquipments; i++)
+        for (int i = 0; i < DataSaver.instance.equipments[selectedItemType].Count; i++)
         {
             if (DataSaver.instance.equipments[selectedItemType][i] == 3)
             {
