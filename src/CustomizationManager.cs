@@ -433,14 +433,14 @@ public class CustomizationManager : MonoBehaviour
 
 		for (int gearIndex = 0; gearIndex < 4; gearIndex++)
         {
-            var currentGear = GetUsingIndex(gearIndex);
+            var usingIndex = GetUsingIndex(gearIndex);
 
-            var tex = ResourceLoader.GetGearTexture(game, (GearType)gearIndex, currentGear);
+            var tex = ResourceLoader.GetGearTexture(game, (GearType)gearIndex, usingIndex);
             if (gearIndex == 3)
             {
                 if (_isWorldCup)
                 {
-                    if (currentGear == 1 || currentGear >= 11)
+                    if (usingIndex == 1 || usingIndex >= 11)
                     {
                         usingEsf.mainTexture = tex;
                         viewEsf.mainTexture = tex;
@@ -463,7 +463,7 @@ public class CustomizationManager : MonoBehaviour
                     tempMats[gearIndex].mainTexture = tex;
                 }
 
-                usingMats[4].mainTexture = ResourceLoader.GetGearTexture(game, GearType.TRAILS, currentGear);
+                usingMats[4].mainTexture = ResourceLoader.GetGearTexture(game, GearType.TRAILS, usingIndex);
             }
             else
             {
@@ -471,7 +471,7 @@ public class CustomizationManager : MonoBehaviour
                 tempMats[gearIndex].mainTexture = tex;
 				if(gearIndex == 1)
 				{
-					tex = ResourceLoader.GetGearTexture(game, GearType.SOCKS, currentGear);
+					tex = ResourceLoader.GetGearTexture(game, GearType.SOCKS, usingIndex);
 					usingSocks.mainTexture = tex;
 					viewSocks.mainTexture = tex;
 				}
