@@ -118,18 +118,18 @@ public class TopBarControl : MonoBehaviour {
 		if (DataSaver.instance.hearts < DataSaver.instance.maxHearts) {
 			int time = energy.GetTimeToRecharge ();
 			int minutes = 0;
-			string seconds = string.Empty;
+			string timeText = string.Empty;
 			// Splits seconds into m:ss. Example: 125 becomes "2:05".
 			while (time >= 60) {
 				time -= 60;
 				minutes++;
 			}
 			if (time < 10) {
-				seconds = minutes.ToString () + ":0" + time.ToString ();
+				timeText = minutes.ToString () + ":0" + time.ToString ();
 			} else {
-				seconds = minutes.ToString () + ":" + time.ToString ();
+				timeText = minutes.ToString () + ":" + time.ToString ();
 			}
-			rechargeTimeText.text = seconds.ToString ();
+			rechargeTimeText.text = timeText.ToString ();
 		} else {
 			rechargeTimeText.text = Localization.GetString (DataSaver.instance.GameLanguage, "Energy.Max");
 		}
