@@ -45,15 +45,15 @@ public class EnergyManager {
 
 	}
 
-	public void SetEnergy(int c,int maxEnergy = -1){
+	public void SetEnergy(int energy,int maxEnergy = -1){
 
 		// With the default maxEnergy of -1 this branch never runs. Otherwise it spends the gap
-		// before quantity is overwritten with c.
-		if (c < maxEnergy) {
-			WasteEnergyPoint (maxEnergy - c);
+		// before quantity is overwritten with energy.
+		if (energy < maxEnergy) {
+			WasteEnergyPoint (maxEnergy - energy);
 		} 
 
-		quantity = c;
+		quantity = energy;
 		maxQuantity = maxEnergy;
 		CheckForRecharges ();
 
@@ -85,10 +85,9 @@ public class EnergyManager {
 		// Counts whole intervals for the hearts still missing after the next one, plus the seconds
 		// left on the current one. With maxHearts 5, hearts 2 and 300 s left, that is 300 + 900*2
 		// = 2100 s. The result does not depend on rechargeDate.
-		DateTime dt = rechargeDate.AddSeconds (GetTimeToRecharge () + rechargeTime * (DataSaver.instance.maxHearts - (DataSaver.instance.hearts+1)));
-		TimeSpan ts = dt - rechargeDate;
+		DateTime fullChargeDate = rechargeDate.AddSeconds (GetTimeToRecharge () + rechargeTime * (DataSaver.instance.maxHearts - (DataSaver.instance.hearts+1)));
 
-		return ts;
+		return fullChargeDate - rechargeDate;
 
 	}
 
@@ -141,20 +140,20 @@ public class EnergyManager {
 
 	internal void UpdateTime ()
 	{
-		int t = GetTimeToRecharge ();
-		if (t <= 0 && quantity < maxQuantity) {
+		int secondsLeft = GetTimeToRecharge ();
+		if (secondsLeft <= 0 && quantity < maxQuantity) {
 			CheckForRecharges ();
 		} else { 
 			if(onEnergyGain != null){
-				onEnergyGain(quantity,t);
+				onEnergyGain(quantity,secondsLeft);
 			}
 		}
 	}
 	/// <summary>
 	/// Sets the count without touching the refill clock or the saved data.
 	/// </summary>
-	internal void SetEnergy(int c){
-		quantity = c;
+	internal void SetEnergy(int energy){
+		quantity = energy;
 		if (onEnergyGain != null) {
 			onEnergyGain(quantity,rechargeTime);
 		}
@@ -163,15 +162,15 @@ public class EnergyManager {
 	internal void CheckForRecharges(){
 		if (quantity < maxQuantity) {
 			// Whole intervals elapsed since rechargeDate; integer division drops the partial
-			// interval, so 1900 s gives n = 2.
-			int n = (int)(GlobalDateTime.GetOnlineDateTime ().Subtract (rechargeDate).TotalSeconds) / rechargeTime;
-			if (n > 0) {
-				if ((quantity + n) >= maxQuantity) {
+			// interval, so 1900 s gives intervals = 2.
+			int intervals = (int)(GlobalDateTime.GetOnlineDateTime ().Subtract (rechargeDate).TotalSeconds) / rechargeTime;
+			if (intervals > 0) {
+				if ((quantity + intervals) >= maxQuantity) {
 					quantity = maxQuantity;
 					// When full, the saved count is set from maxHearts, not from quantity.
 					DataSaver.instance.hearts = DataSaver.instance.maxHearts; 
 				} else {
-					quantity += n;
+					quantity += intervals;
 					DataSaver.instance.hearts = quantity;
 					int seconds = ((int)(GlobalDateTime.GetOnlineDateTime ().Subtract (rechargeDate).TotalSeconds)) % rechargeTime;
 					int minutes = seconds / 60;
