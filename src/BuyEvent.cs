@@ -11,12 +11,12 @@ public class BuyEvent {
 	public BuyEvent (){
 	}
 
-	public void SetReason(string r){
-		reason = r;
+	public void SetReason(string reason){
+		this.reason = reason;
 	}
 
-	public void SetLevel(int l){
-		currentLevel = l;
+	public void SetLevel(int level){
+		currentLevel = level;
 	}
 		
 	public void SetScene(string scene){
