@@ -82,12 +82,9 @@ public class AfterGameScript : MonoBehaviour
 		levelIntText.text = LevelManager.LevelInt.ToString();
 		livesCostText.text = lvlManager.cost.ToString();
 		totalCoinsAmountText.text = totalRecivedCoins.ToString();
-		int i = 0;
-		int num = toLockButtons.Length;
-		while (i < num)
+		for (int i = 0; i < toLockButtons.Length; i++)
 		{
 			toLockButtons[i].raycastTarget = false;
-			i++;
 		}
 		// Zero trophies means the level was lost, so the window shows the grey failed look.
 		if (lvlManager.trophyInt == 0)
@@ -238,8 +235,7 @@ public class AfterGameScript : MonoBehaviour
 		float rewPerCoin = rewAmount / 10f;
 		sources[0].clip = coinSound;
 		sources[0].clip = coinSound;
-		int num;
-		for (int i = 0; i < 10; i = num)
+		for (int i = 0; i < 10; i++)
 		{
 			CoinToTarget coinToTarget = UnityEngine.Object.Instantiate(thePrefab, chest[chestNumber].transform.parent.parent);
 			coinToTarget.transform.position = chest[chestNumber].transform.position + new Vector3(0f, 0.5f, 0f);
@@ -266,9 +262,7 @@ public class AfterGameScript : MonoBehaviour
 			{
 				UpdateTexts();
 			};
-			num = i + 1;
 		}
-		yield break;
 	}
 
 	private void UpdateTexts()
@@ -285,8 +279,7 @@ public class AfterGameScript : MonoBehaviour
 			// Eleven coins are spawned with a tenth of the reward each, so the last coin carries
 			// whatever is left or just ends the sequence.
 			float rewPerCoin = rewAmount / 10f;
-			int num;
-			for (int i = 0; i < 11; i = num)
+			for (int i = 0; i < 11; i++)
 			{
 				CoinToTarget coinToTarget = UnityEngine.Object.Instantiate(thePrefab, finalCoin.transform.parent.parent);
 				coinToTarget.transform.position = finalCoin.transform.position;
@@ -389,7 +382,6 @@ public class AfterGameScript : MonoBehaviour
 					}
 				}
 				UpdateTexts();
-				num = i + 1;
 			}
 		}
 		else if (home)
@@ -402,7 +394,6 @@ public class AfterGameScript : MonoBehaviour
 			EndAnimations();
 			lvlManager.ReloadLevel(true);
 		}
-		yield break;
 	}
 
 	public void LoadNextScene(bool home)
@@ -425,12 +416,9 @@ public class AfterGameScript : MonoBehaviour
 
 	private void HideButtons()
 	{
-		int i = 0;
-		int num = finalButtons.Length;
-		while (i < num)
+		for (int i = 0; i < finalButtons.Length; i++)
 		{
 			finalButtons[i].GetComponent<Animation>().Play("PopOut");
-			i++;
 		}
 	}
 
@@ -456,17 +444,14 @@ public class AfterGameScript : MonoBehaviour
 		// Counts up to double in ten steps of a twentieth of the final amount each, e.g. 40
 		// becomes 80 in steps of 4, then is set exactly.
 		float finalCoins = totalRecivedCoins * 2f;
-		int num;
-		for (int i = 0; i < 10; i = num)
+		for (int i = 0; i < 10; i++)
 		{
 			totalRecivedCoins += finalCoins / 10f / 2f;
 			UpdateTexts();
 			yield return new WaitForSeconds(0.1f);
-			num = i + 1;
 		}
 		totalRecivedCoins = finalCoins;
 		// The button was locked at the start of doubling and is usable again only now.
 		finalButtons[2].GetComponent<Button>().interactable = true;
-		yield break;
 	}
 }
