@@ -234,7 +234,6 @@ public class AfterGameScript : MonoBehaviour
 		// Each chest reward is split across ten flying coins, e.g. 50 gives 5 per coin.
 		float rewPerCoin = rewAmount / 10f;
 		sources[0].clip = coinSound;
-		sources[0].clip = coinSound;
 		for (int i = 0; i < 10; i++)
 		{
 			CoinToTarget coinToTarget = UnityEngine.Object.Instantiate(thePrefab, chest[chestNumber].transform.parent.parent);
@@ -274,7 +273,6 @@ public class AfterGameScript : MonoBehaviour
 	{
 		if (rewAmount > 0f)
 		{
-			sources[0].clip = coinSound;
 			sources[0].clip = coinSound;
 			// Eleven coins are spawned with a tenth of the reward each, so the last coin carries
 			// whatever is left or just ends the sequence.
