@@ -169,7 +169,7 @@ public class AfterGameScript : MonoBehaviour
 				yield return new WaitForSeconds(0.1f);
 				chest[currStar].sprite = chestOn;
 				// Collect runs alongside, so coins keep flying while the bar goes on filling.
-				StartCoroutine(Collect(currStar, (float)coinsRews[currStar]));
+				StartCoroutine(Collect(currStar, coinsRews[currStar]));
 				yield return new WaitForSeconds(0.6f);
 				currStar++;
 			}
@@ -300,14 +300,14 @@ public class AfterGameScript : MonoBehaviour
 				{
 					coinToTarget.addValue = delegate
 					{
-						DataSaver.instance.coins += (ProtectedFloat)(float)Mathf.RoundToInt(rewPerCoin);
+						DataSaver.instance.coins += Mathf.RoundToInt(rewPerCoin);
 					};
 					coinToTarget.updateText = delegate
 					{
 						TopBarControl.UpdateTopBar();
 					};
 					coinToTarget.audioSource = sources[0];
-					totalRecivedCoins -= (float)Mathf.RoundToInt(rewPerCoin);
+					totalRecivedCoins -= Mathf.RoundToInt(rewPerCoin);
 				}
 				else
 				{
@@ -318,7 +318,7 @@ public class AfterGameScript : MonoBehaviour
 						int fuckIt = Mathf.RoundToInt(totalRecivedCoins);
 						coinToTarget.addValue = delegate
 						{
-							DataSaver.instance.coins += (ProtectedFloat)(float)fuckIt;
+							DataSaver.instance.coins += fuckIt;
 						};
 						coinToTarget.updateText = delegate
 						{
@@ -404,9 +404,9 @@ public class AfterGameScript : MonoBehaviour
 		// A life is charged only on a loss, before energy is synced to the heart count.
 		if (lvlManager.trophyInt == 0)
 		{
-			DataSaver.instance.hearts -= (ProtectedFloat)(float)lvlManager.cost;
+			DataSaver.instance.hearts -= lvlManager.cost;
 		}
-		DataSaver.instance.energy.SetEnergy((int)(float)DataSaver.instance.hearts, (int)(float)DataSaver.instance.maxHearts);
+		DataSaver.instance.energy.SetEnergy((int)DataSaver.instance.hearts, (int)DataSaver.instance.maxHearts);
 		HideButtons();
 		StartCoroutine(FinalCollect(totalRecivedCoins, home));
 		yield return null;
