@@ -315,10 +315,10 @@ public class AfterGameScript : MonoBehaviour
 					if (totalRecivedCoins != 0f)
 					{
 						Debug.Log("GotHereE");
-						int fuckIt = Mathf.RoundToInt(totalRecivedCoins);
+						int remainingCoins = Mathf.RoundToInt(totalRecivedCoins);
 						coinToTarget.addValue = delegate
 						{
-							DataSaver.instance.coins += fuckIt;
+							DataSaver.instance.coins += remainingCoins;
 						};
 						coinToTarget.updateText = delegate
 						{
