@@ -175,7 +175,7 @@ public class AfterGameScript : MonoBehaviour
 			}
 			// After all three stars, the bar tops up to full, the roulette spins, and t is forced
 			// to the end so the loop exits.
-			if (currStar == 3)
+			if (currStar == reqPoints.Length)
 			{
 				while (barFiller.fillAmount < 1f)
 				{
@@ -192,7 +192,7 @@ public class AfterGameScript : MonoBehaviour
 		totalCoinsAmountText.text = totalRecivedCoins.ToString();
 		// With three stars the roulette takes over, so the end buttons are set only when fewer
 		// were earned.
-		if (currStar != 3)
+		if (currStar != reqPoints.Length)
 		{
 			if (lvlManager.trophyInt == 0)
 			{
