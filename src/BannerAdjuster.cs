@@ -16,8 +16,8 @@ public class BannerAdjuster : MonoBehaviour
 
 	private void Awake()
 	{
-		this.myRect = base.GetComponent<RectTransform>();
-		this.myAnim = base.GetComponent<Animation>();
+		this.myRect = GetComponent<RectTransform>();
+		this.myAnim = GetComponent<Animation>();
 	}
 
 	private void OnEnable()
@@ -47,7 +47,7 @@ public class BannerAdjuster : MonoBehaviour
 				}
 				else
 				{
-					base.transform.position += new Vector3(0f, (float)this.amount, 0f);
+					transform.position += new Vector3(0f, (float)this.amount, 0f);
 				}
 			}
 			else if (this.myRect != null)
@@ -75,7 +75,7 @@ public class BannerAdjuster : MonoBehaviour
 				}
 				else
 				{
-					base.transform.position += new Vector3(0f, (float)this.amount, 0f);
+					transform.position += new Vector3(0f, (float)this.amount, 0f);
 				}
 			}
 			else if (this.myRect != null)
@@ -84,11 +84,10 @@ public class BannerAdjuster : MonoBehaviour
 				rectTransform2.sizeDelta -= new Vector2(0f, (float)this.amount);
 			}
 		}
-		yield break;
 	}
 
 	public void Resize()
 	{
-		base.StartCoroutine(this.ResizeAfterAnim());
+		StartCoroutine(this.ResizeAfterAnim());
 	}
 }
