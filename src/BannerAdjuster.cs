@@ -42,18 +42,16 @@ public class BannerAdjuster : MonoBehaviour
 				// moved.
 				if (this.myRect != null)
 				{
-					RectTransform rectTransform = this.myRect;
-					rectTransform.anchoredPosition += new Vector2(0f, (float)this.amount);
+					this.myRect.anchoredPosition += new Vector2(0f, this.amount);
 				}
 				else
 				{
-					transform.position += new Vector3(0f, (float)this.amount, 0f);
+					transform.position += new Vector3(0f, this.amount, 0f);
 				}
 			}
 			else if (this.myRect != null)
 			{
-				RectTransform rectTransform2 = this.myRect;
-				rectTransform2.sizeDelta -= new Vector2(0f, (float)this.amount);
+				this.myRect.sizeDelta -= new Vector2(0f, this.amount);
 			}
 			this.moved = true;
 		}
@@ -70,18 +68,16 @@ public class BannerAdjuster : MonoBehaviour
 			{
 				if (this.myRect != null)
 				{
-					RectTransform rectTransform = this.myRect;
-					rectTransform.anchoredPosition += new Vector2(0f, (float)this.amount);
+					this.myRect.anchoredPosition += new Vector2(0f, this.amount);
 				}
 				else
 				{
-					transform.position += new Vector3(0f, (float)this.amount, 0f);
+					transform.position += new Vector3(0f, this.amount, 0f);
 				}
 			}
 			else if (this.myRect != null)
 			{
-				RectTransform rectTransform2 = this.myRect;
-				rectTransform2.sizeDelta -= new Vector2(0f, (float)this.amount);
+				this.myRect.sizeDelta -= new Vector2(0f, this.amount);
 			}
 		}
 	}
