@@ -343,10 +343,10 @@ public class FacebookManager : MonoBehaviour
     /// "-1" marks a lookup that found nothing; the value is still parsed and stored so indexes stay
     /// aligned with the friends list.
     /// </summary>
-    internal void SetFriendID(string text)
+    internal void SetFriendID(string friendDbId)
     {
-        _lastOpSucceeded = (text != "-1") ? true : false;
-        friends.SetFriendId(int.Parse(text));
+        _lastOpSucceeded = (friendDbId != "-1") ? true : false;
+        friends.SetFriendId(int.Parse(friendDbId));
     }
 
     internal bool HasFriendDataLoaded()
