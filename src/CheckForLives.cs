@@ -16,8 +16,8 @@ public class CheckForLives : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		if (DataSaver.instance.hearts == 0)
 		{
-			base.GetComponent<Image>().sprite = BrokenHeart;
-			base.GetComponent<Animation>().Play("LonelyStarAnim");
+			GetComponent<Image>().sprite = BrokenHeart;
+			GetComponent<Animation>().Play("LonelyStarAnim");
 		}
 	}
 
@@ -26,7 +26,7 @@ public class CheckForLives : MonoBehaviour
 		// Only restores the full heart; it never sets the broken one back.
 		if ((float)DataSaver.instance.hearts > 0f)
 		{
-			base.gameObject.GetComponent<Image>().sprite = Heart;
+			gameObject.GetComponent<Image>().sprite = Heart;
 		}
 	}
 }
