@@ -189,12 +189,12 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 
 	public static ProtectedInt operator ++(ProtectedInt d)
 	{
-		return (ProtectedInt)(d.Value + 1);
+		return d.Value + 1;
 	}
 
 	public static ProtectedInt operator --(ProtectedInt d)
 	{
-		return (ProtectedInt)(d.Value - 1);
+		return d.Value - 1;
 	}
 
 	public static implicit operator int(ProtectedInt d)
