@@ -356,7 +356,7 @@ public class LevelSystem : MonoBehaviour {
 	void SetupCheckpoints()
 	{
 		DataSaver.instance.activeCheckPoints = 0;
-		for (int i = 0; i < checkPointData.Length; ++i)
+		for (int i = 0, y=checkPointData.Length; i < y; ++i)
 		{
 			// 5 is above any grade (0 to 3), so the first level compared always replaces it.
 			checkPointData[i].biggestGrade = 5;
@@ -384,7 +384,7 @@ public class LevelSystem : MonoBehaviour {
 			// Fills NextObjects with consecutive level numbers from CheckPointInt on, tracks the
 			// lowest grade among them and tags each level with this checkpoint's number. For
 			// example CheckPointInt 13 with 6 entries gives levels 13 to 18.
-			for (int y2 = checkPointData[i].CheckPointInt -1; y2 < checkPointData[i].NextObjects.Count + checkPointData[i].CheckPointInt-1; ++y2)
+			for (int j = checkPointData[i].NextObjects.Count, y2 = checkPointData[i].CheckPointInt -1; y2 < j + checkPointData[i].CheckPointInt-1; ++y2)
 			{
 				if (y2 - checkPointData[i].CheckPointInt + 1 >= 0)
 				{
@@ -414,7 +414,7 @@ public class LevelSystem : MonoBehaviour {
 		}
 
 
-		for (int i = 0; i < checkPointData.Length; ++i)
+		for (int i = 0, y=checkPointData.Length; i < y; ++i)
 		{
 			if(checkPointData[i].locked == false)
 			{
