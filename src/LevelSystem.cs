@@ -356,7 +356,7 @@ public class LevelSystem : MonoBehaviour {
 	void SetupCheckpoints()
 	{
 		DataSaver.instance.activeCheckPoints = 0;
-		for (int i = 0, y=checkPointData.Length; i < y; ++i)
+		for (int i = 0; i < checkPointData.Length; ++i)
 		{
 			// 5 is above any grade (0 to 3), so the first level compared always replaces it.
 			checkPointData[i].biggestGrade = 5;
@@ -414,7 +414,7 @@ public class LevelSystem : MonoBehaviour {
 		}
 
 
-		for (int i = 0, y=checkPointData.Length; i < y; ++i)
+		for (int i = 0; i < checkPointData.Length; ++i)
 		{
 			if(checkPointData[i].locked == false)
 			{
