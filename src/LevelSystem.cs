@@ -359,7 +359,7 @@ public class LevelSystem : MonoBehaviour {
 		for (int i = 0; i < checkPointData.Length; ++i)
 		{
 			// 5 is above any grade (0 to 3), so the first level compared always replaces it.
-			checkPointData[i].biggestGrade = 5;
+			checkPointData[i].lowestGrade = 5;
 			checkPointData[i].CheckPointNumber = i+1;
 			// The checkpoint's first level is read from the object name from character 12 on: 1, 2
 			// or 3 digits for names of length 14, 15 or 16. Other lengths leave CheckPointInt
@@ -391,9 +391,9 @@ public class LevelSystem : MonoBehaviour {
 					checkPointData[i].NextObjects[y2 - checkPointData[i].CheckPointInt + 1] = (y2 + 1);
 
 					if (levelData[checkPointData[i].NextObjects[y2 - checkPointData[i].CheckPointInt + 1]].grade <
-						checkPointData[i].biggestGrade)
+						checkPointData[i].lowestGrade)
 					{
-						checkPointData[i].biggestGrade = levelData[checkPointData[i].NextObjects[y2 - checkPointData[i].CheckPointInt + 1]].grade;
+						checkPointData[i].lowestGrade = levelData[checkPointData[i].NextObjects[y2 - checkPointData[i].CheckPointInt + 1]].grade;
 					}
 
 					levelData[checkPointData[i].NextObjects[y2 - checkPointData[i].CheckPointInt + 1]].checkPointNumber = checkPointData[i].CheckPointNumber; 
@@ -421,19 +421,19 @@ public class LevelSystem : MonoBehaviour {
 				DataSaver.instance.activeCheckPoints ++;
 
 				// The checkpoint shows the worst grade among its levels.
-				if(checkPointData[i].biggestGrade == 0)
+				if(checkPointData[i].lowestGrade == 0)
 				{
 					references.checkpointsTransforms[i].GetChild(1).GetComponent<Image>().sprite = references.NormalUp;
 					references.checkpointsTransforms[i].GetChild(0).GetComponent<Image>().sprite = references.downPartStars0;
-				}else if(checkPointData[i].biggestGrade == 1)
+				}else if(checkPointData[i].lowestGrade == 1)
 				{
 					references.checkpointsTransforms[i].GetChild(1).GetComponent<Image>().sprite = references.NormalUp;
 					references.checkpointsTransforms[i].GetChild(0).GetComponent<Image>().sprite = references.downPartStars1;
-				}else if(checkPointData[i].biggestGrade == 2)
+				}else if(checkPointData[i].lowestGrade == 2)
 				{
 					references.checkpointsTransforms[i].GetChild(1).GetComponent<Image>().sprite = references.NormalUp;
 					references.checkpointsTransforms[i].GetChild(0).GetComponent<Image>().sprite = references.downPartStars2;
-				}else if(checkPointData[i].biggestGrade == 3)
+				}else if(checkPointData[i].lowestGrade == 3)
 				{
 					references.checkpointsTransforms[i].GetChild(1).GetComponent<Image>().sprite = references.NormalUp;
 					references.checkpointsTransforms[i].GetChild(0).GetComponent<Image>().sprite = references.downPartStars3;
@@ -653,7 +653,7 @@ public class LevelSystem : MonoBehaviour {
 		public bool locked;
 		public int CheckPointInt;
 		public int CheckPointNumber;
-		public int biggestGrade;
+		public int lowestGrade;
 
 
 	}
