@@ -10,7 +10,7 @@ public class EnergyManager {
 	//Fecha de cuando se obtuvo la última recarga de energía
 	System.DateTime rechargeDate;
 	//variable para comprobar si se están recargando cada cierto tiempo la energía
-	bool _updateTime=false;
+	bool _recharging=false;
 	//cantidad máxima de energía que se puede llenar
 	int maxQuantity;
 	//Evento de energía gastada
@@ -64,7 +64,7 @@ public class EnergyManager {
 		// The refill clock starts only when spending from a full bar, so a partial bar keeps its
 		// running timer.
 		if (quantity == maxQuantity && maxQuantity != 0) {
-			_updateTime = true;
+			_recharging = true;
 			rechargeDate = GlobalDateTime.GetOnlineDateTime ();
 		}
 		//Comprobamos que la cantidad no sea negativa
@@ -94,7 +94,7 @@ public class EnergyManager {
 	public void RechargeEnergy(int amount){
 
 		quantity += amount;
-		_updateTime = quantity < maxQuantity; 
+		_recharging = quantity < maxQuantity; 
 		rechargeDate = GlobalDateTime.GetOnlineDateTime ();
 		DataSaver.instance.hearts += amount;
 		if (onEnergyGain != null) {
@@ -130,12 +130,12 @@ public class EnergyManager {
 
 	internal bool IsRecharging ()
 	{
-		return _updateTime;
+		return _recharging;
 	}
 
 	internal void PauseUpdate ()
 	{
-		_updateTime = false;
+		_recharging = false;
 	}
 
 	internal void UpdateTime ()
@@ -191,10 +191,10 @@ public class EnergyManager {
 				UpdateTime ();
 			}
 			if (quantity < maxQuantity) {
-				_updateTime = true;
+				_recharging = true;
 			}
 		} else {
-			_updateTime = false;
+			_recharging = false;
 			UpdateTime ();
 		}
 	}
