@@ -12,16 +12,16 @@ namespace ObraTix
         public Random()
         {
         }
-        static long t1 = DateTime.Now.ToFileTimeUtc();
+        static long loadTime = DateTime.Now.ToFileTimeUtc();
         internal static int Range(int min, int max)
         {
-            if (rand == null) rand = new System.Random((int)DateTime.Now.ToFileTimeUtc() + new System.Random().Next() + (int)t1);
+            if (rand == null) rand = new System.Random((int)DateTime.Now.ToFileTimeUtc() + new System.Random().Next() + (int)loadTime);
             // max is exclusive, as in System.Random.Next.
             return rand.Next(min, max);
         }
         internal static int Next()
         {
-            if (rand == null) rand = new System.Random((int)DateTime.Now.ToFileTimeUtc() + new System.Random().Next() + (int)t1);
+            if (rand == null) rand = new System.Random((int)DateTime.Now.ToFileTimeUtc() + new System.Random().Next() + (int)loadTime);
             return rand.Next();
         }
     }
