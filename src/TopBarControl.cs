@@ -129,7 +129,7 @@ public class TopBarControl : MonoBehaviour {
 			} else {
 				timeText = minutes.ToString () + ":" + time.ToString ();
 			}
-			rechargeTimeText.text = timeText.ToString ();
+			rechargeTimeText.text = timeText;
 		} else {
 			rechargeTimeText.text = Localization.GetString (DataSaver.instance.GameLanguage, "Energy.Max");
 		}
