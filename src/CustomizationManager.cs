@@ -127,7 +127,7 @@ public class CustomizationManager : MonoBehaviour
     void Awake()
     {
 
-		_isWorldCup = game == "WorldCup" ? true : false;
+		_isWorldCup = game == "WorldCup";
 
         unlockedColor = new Color(1, 1, 1);
         lockedColor = new Color(0.25f, 0.25f, 0.25f);

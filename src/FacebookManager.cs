@@ -331,7 +331,7 @@ public class FacebookManager : MonoBehaviour
     {
         if (_dataLoaded)
         {
-            return (friends.Count() > 0) ? true : false;
+            return (friends.Count() > 0);
         }
         else
         {
@@ -345,7 +345,7 @@ public class FacebookManager : MonoBehaviour
     /// </summary>
     internal void SetFriendID(string friendDbId)
     {
-        _lastOpSucceeded = (friendDbId != "-1") ? true : false;
+        _lastOpSucceeded = (friendDbId != "-1");
         friends.SetFriendId(int.Parse(friendDbId));
     }
 

@@ -75,7 +75,7 @@ public class FriendsManager
     internal bool HasMoreFriends()
     {
         // Throws if ParseFriends never filled fbFriends.
-        return (totalFriendsLoaded < fbFriends.Count) ? true : false;
+        return (totalFriendsLoaded < fbFriends.Count);
     }
 
     private string GetDataValueForKey(Dictionary<string, object> dict, string key)

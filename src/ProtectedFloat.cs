@@ -95,7 +95,7 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
             var f = (ProtectedFloat)obj;
 			// a^sa equals b^sb^sa exactly when the raw bits match, so this compares bits: 0f and
 			// -0f differ, identical NaNs match.
-			return (this._value == (f._value ^ this._secret ^ f._secret))? true : false;
+			return (this._value == (f._value ^ this._secret ^ f._secret));
         }
         // Other numeric types compare the decoded float by value.
         if (obj is float)
@@ -136,7 +136,7 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
 
     bool IEquatable<ProtectedFloat>.Equals(ProtectedFloat v)
     {
-		return (this._value == (v._value ^ this._secret ^ v._secret))? true : false;
+		return (this._value == (v._value ^ this._secret ^ v._secret));
     }
 
     public static bool operator ==(ProtectedFloat val1, ProtectedFloat val2)
@@ -146,7 +146,7 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
 
     public static bool operator !=(ProtectedFloat val1, ProtectedFloat val2)
     {
-        return !(val1.Equals(val2)); ;
+        return !(val1.Equals(val2));
     }
 
     public static bool operator ==(ProtectedFloat val1, float val2)
@@ -156,7 +156,7 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
 
     public static bool operator !=(ProtectedFloat val1, float val2)
     {
-        return !(val1.Equals(val2)); ;
+        return !(val1.Equals(val2));
     }
 
 	public static bool operator ==(float val2, ProtectedFloat val1)
@@ -166,7 +166,7 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
 
 	public static bool operator !=(float val2, ProtectedFloat val1)
     {
-        return !(val1.Equals(val2)); ;
+        return !(val1.Equals(val2));
     }
 
     public static bool operator ==(ProtectedFloat val1, int val2)
@@ -176,7 +176,7 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
 
     public static bool operator !=(ProtectedFloat val1, int val2)
     {
-        return !(val1.Equals(val2)); ;
+        return !(val1.Equals(val2));
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
 
     public static bool operator !=(ProtectedFloat val1, object val2)
     {
-        return !(val1.Equals(val2)); ;
+        return !(val1.Equals(val2));
     }
 
     /// <summary>

@@ -76,14 +76,14 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 		if (obj is ProtectedInt)
 		{
 			var f = (ProtectedInt)obj;
-			return (this._value == (f._value ^ this._secret ^ f._secret))? true : false;
+			return (this._value == (f._value ^ this._secret ^ f._secret));
 		}
 		if (obj is int)
 		{
 			var f = (int)obj;
 			// Compares without decoding: f ^ secret equals _value only when f is the stored
 			// number.
-			return (this._value == (f ^ this._secret))? true : false;
+			return (this._value == (f ^ this._secret));
 		}
 		// Other integer types compare after widening to long.
 		if (obj is long)
@@ -121,7 +121,7 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 	bool IEquatable<ProtectedInt>.Equals(ProtectedInt v)
 	{
 
-		return (this._value == (v._value ^ this._secret ^ v._secret))? true : false;
+		return (this._value == (v._value ^ this._secret ^ v._secret));
 	}
 
 	public static bool operator ==(ProtectedInt val1, ProtectedInt val2)
@@ -131,7 +131,7 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 
 	public static bool operator !=(ProtectedInt val1, ProtectedInt val2)
 	{
-		return !(val1.Equals(val2)); ;
+		return !(val1.Equals(val2));
 	}
 
 	public static bool operator ==(ProtectedInt val1, int val2)
@@ -141,7 +141,7 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 
 	public static bool operator !=(ProtectedInt val1, int val2)
 	{
-		return !(val1.Equals(val2)); ;
+		return !(val1.Equals(val2));
 	}
 
 	public static bool operator ==(int val2, ProtectedInt val1)
@@ -151,7 +151,7 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 
 	public static bool operator !=(int val2, ProtectedInt val1)
 	{
-		return !(val1.Equals(val2)); ;
+		return !(val1.Equals(val2));
 	}
 
 	/// <summary>
